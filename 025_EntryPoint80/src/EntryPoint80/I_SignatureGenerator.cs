@@ -1,0 +1,19 @@
+namespace Peldador.TransApplet80.EntryPoint80
+{
+    using System.Drawing;
+
+    public interface I_SignatureGenerator
+    {
+        ImageSignature getSignature(string imagePath, string ID);
+        ImageSignature getSignature(string imagePath);
+        ImageSignature getSignature(Bitmap b, string ID);
+        ImageSignature getSignature(Bitmap b);
+        ImageSignature getSignature(string imagePath, string ID, int x, int y, int w, int h);
+        ImageSignature getSignature(Bitmap bImg, string path, string name, string ID, int x, int y, int w, int h);
+
+        bool getLibrary(string[] imageAbsolutePath, string fileName);
+        bool getLibrary(string[] imageAbsolutePath, string[] IDs, string fileName);
+        bool getSegmentLibrary(string[] imageAbsolutePath, string[] IDs, int[] xs, int[] ys, int[] ws, int[] hs, string fileName);
+        bool getSegmentLibrary(string[] imageAbsolutePath, string[] IDs, string[] xs, string[] ys, string[] ws, string[] hs, string fileName);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Peldador.TransApplet80.IsATypeImage
+{
+	public interface I_IsATypeOfImage 
+	{
+
+		int isBlack(int maxDistanceFromBlack);
+
+	}
+}
