@@ -88,9 +88,9 @@ namespace Peldador.TransApplet80.AutoRetrain
 
             for (i = 0; i < folders_initial.Length; i++)
             {
-                int indexOfLastSlash= folders_initial[i].LastIndexOf('\\');
+                int indexOfLastSlash= folders_initial[i].LastIndexOf(Path.DirectorySeparatorChar);
                 string tempString1 = folders_initial[i].Substring(indexOfLastSlash+1);
-                string tempString2 = "\\"+getRidOfChineseWords(tempString1)+".txt";
+                string tempString2 = Path.DirectorySeparatorChar+getRidOfChineseWords(tempString1)+".txt";
                 string tempString3 = folderName + tempString2;
 
                 if (File.Exists(tempString3) == false)
@@ -141,7 +141,7 @@ namespace Peldador.TransApplet80.AutoRetrain
                 h80.appendText(files[i] + "\n");
                 fileInfo = new FileInfo(files[i]);
                 string oldName = fileInfo.Name;
-                string path = fileInfo.DirectoryName+'\\';
+                string path = fileInfo.DirectoryName+Path.DirectorySeparatorChar;
                 newFileName[i] = textBox3_Text + oldName;
                 fileInfo.MoveTo(path + newFileName[i]);
             }
@@ -150,7 +150,7 @@ namespace Peldador.TransApplet80.AutoRetrain
             if (files.Length == 0) return true;
 
             fileInfo=new FileInfo(files[0]);
-            StreamWriter sw_t = new StreamWriter(fileInfo.DirectoryName+"\\a.txt");
+            StreamWriter sw_t = new StreamWriter(Path.Combine(fileInfo.DirectoryName, "a.txt"));
             for (int i = 0; i < newFileName.Length; i++)
             {
                 int indexOfDoc=newFileName[i].LastIndexOf('.');
@@ -189,7 +189,7 @@ namespace Peldador.TransApplet80.AutoRetrain
             {
                 h80.appendText(i+ ". " + folders_good[i] +"\n");
 
-                int indexOfLastSlash = folders_good[i].LastIndexOf('\\');
+                int indexOfLastSlash = folders_good[i].LastIndexOf(Path.DirectorySeparatorChar);
                 string tempString1 = folders_good[i].Substring(indexOfLastSlash+1);
                 if (canPrint) h80.appendText(tempString1 + "\n");
 
@@ -205,9 +205,9 @@ namespace Peldador.TransApplet80.AutoRetrain
             for (int i = 0; i < folders_good.Length; i++)
             {
                 
-                int indexOfLastSlash = folders_good[i].LastIndexOf('\\');
+                int indexOfLastSlash = folders_good[i].LastIndexOf(Path.DirectorySeparatorChar);
                 string tempString1 = folders_good[i].Substring(indexOfLastSlash+1);
-                string tempString2 = "\\" + getRidOfChineseWords(tempString1)+".txt";
+                string tempString2 = Path.DirectorySeparatorChar + getRidOfChineseWords(tempString1)+".txt";
                 string tempString3 = foldername + tempString2;
 
                 if (File.Exists(tempString3) == false)
