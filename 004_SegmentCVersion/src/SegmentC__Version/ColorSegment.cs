@@ -86,8 +86,8 @@ public class ColorSegment {
           int endY = (int)(cl70.yEndArrayFinal[i] *b);
   	      startX -= (int)a; if (startX <0) startX = 0;
   	      startY -= (int)b; if (startY <0) startY = 0;
-  	      endX += (int)a; if (endX> cl70.originalW) endX = cl70.originalW - 1; 
-  	      endY += (int)b; if (endY> cl70.originalH) endY = cl70.originalH - 1; 
+  	      endX += (int)a; if (endX>= cl70.originalW) endX = cl70.originalW - 1; 
+  	      endY += (int)b; if (endY>= cl70.originalH) endY = cl70.originalH - 1; 
 		  int fw = endX - startX;
 	      int fh = endY - startY;
   		  int perCont = fw*fh*100/(cl70.originalW * cl70.originalH);
@@ -101,7 +101,7 @@ public class ColorSegment {
             rTemp.addW(""+fw);
             rTemp.addH(""+fh);
             rTemp.addR(""+0);
-            rTemp.addScore(""+fw*fh*1000/(cl70.originalW * cl70.originalH));
+            rTemp.addScore(""+(long)fw*fh*1000/(cl70.originalW * cl70.originalH));
 		    rTemp.addKey0("Key0");
 		    rTemp.addKey1("Key1");
 		    rTemp.addKey2("Key2");
@@ -135,9 +135,9 @@ public class ColorSegment {
         if (cl70.originalH == 0)
             return "";
 
-        float rw = cl70.originalW / cl70.getNormalizedW();
-        float rh = cl70.originalH / cl70.getNormalizedH();
-        float rd = (cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
+        float rw = (float)cl70.originalW / cl70.getNormalizedW();
+        float rh = (float)cl70.originalH / cl70.getNormalizedH();
+        float rd = (float)(cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
         float ra = rw * rh;
         sb.Append("Count = " + cl70.getCount() + "\n");
         sb.Append("Max Area = " + (int)(cl70.getMaxArea() * rw * rh) + "\n");
@@ -177,9 +177,9 @@ public class ColorSegment {
         if (cl70.originalH == 0)
             return "";
 
-        float rw = cl70.originalW / cl70.getNormalizedW();
-        float rh = cl70.originalH / cl70.getNormalizedH();
-        float rd = (cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
+        float rw = (float)cl70.originalW / cl70.getNormalizedW();
+        float rh = (float)cl70.originalH / cl70.getNormalizedH();
+        float rd = (float)(cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
         float ra = rw * rh;
         sb.Append("Count = " + cl70.getCount() + "\n");
         sb.Append("Max Area = " + (int)(cl70.getMaxArea() * rw * rh) + "\n");

@@ -407,6 +407,7 @@ namespace Peldador.TransApplet80.HistogramSegment
                         break;
                 }
             }
+            if (aLast == 1) xCountArray[j] = xArray.Length - 1;
 
             }
             catch (Exception ex)
@@ -465,6 +466,7 @@ namespace Peldador.TransApplet80.HistogramSegment
                         break;
                 }
             }
+            if (aLast == 1) yCountArray[j] = yArray.Length - 1;
 
 
             }
@@ -718,7 +720,7 @@ namespace Peldador.TransApplet80.HistogramSegment
                         resultx.addImageName("NA");
                         resultx.addImagePath("NA");
 
-                        resultx.addScore(""+((w*h*1000)/(width*height)));
+                        resultx.addScore(""+(((long)w*h*1000)/(width*height)));
                         resultx.addS("0");
 
                         resultx.addKey0("Key0");

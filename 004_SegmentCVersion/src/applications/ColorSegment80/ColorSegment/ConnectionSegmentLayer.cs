@@ -138,7 +138,7 @@ namespace Peldador.TransApplet80.ColorSegment
 
         if (!status)
         {
-            return true;
+            return false;
         }
 
         if (canPrint)
