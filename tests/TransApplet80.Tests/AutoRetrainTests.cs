@@ -2,6 +2,9 @@ using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
+// Windows Forms and libgdiplus under Mono are not safe to drive from several test threads at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TransApplet80.Tests
 {
     public class AutoRetrainTests
