@@ -1,10 +1,15 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Peldador.TransApplet80.ColorSegment;
+using EntryPoint80 = Peldador.TransApplet80.EntryPoint80.EntryPoint80;
+using Peldador.TransApplet80.Helper80;
+using Peldador.TransApplet80.ImageLibrary80;
+using Peldador.TransApplet80.ImageSignature80;
 using Peldador.TransApplet80.HistogramSegment;
 using Peldador.TransApplet80.ImagePacket80;
 using Peldador.TransApplet80.ImagePreProcessing80;
@@ -21,11 +26,21 @@ namespace Peldador
     {
         private static readonly string[,] commands =
         {
+            { "signature", "signature <image>: the image's signature (EntryPoint80's signature filter)" },
+            { "signatures", "signatures <folder> <library.txt>: a signature library of the folder's images" },
+            { "match11", "match11 <image1> <image2>: 1:1 match through the neural filter (012)" },
+            { "match1n", "match1n <image> <library.txt>: 1:N match against a signature library, best first" },
+            { "matchnm", "matchnm <library1.txt> <library2.txt> <output>: N:M match, written to output, .htm and .html" },
+            { "tagnm", "tagnm <library1.txt> <library2.txt> <output>: gives each library1 record the key words of its best library2 match" },
+            { "diagnosis11", "diagnosis11 <image1> <image2>: 1:1 match with the comparison of each attribute" },
+            { "retrain", "retrain <library.txt> <match.txt>: trains the neural filter on the pairs of match.txt" },
             { "autoretrain", "autoretrain <folder>: prepares a folder of class subfolders for retraining (019)" },
             { "colorsegment", "colorsegment <image>: colour segments of an image (004)" },
             { "histogramsegment", "histogramsegment <image>: segments of an image from its projection histograms (036)" },
             { "isatype", "isatype <image>: dark-frame percentage and processed images of an image (040)" },
         };
+
+        private static readonly string[] imageExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif" };
 
         [STAThread]
         public static int Main(string[] args)
@@ -59,10 +74,90 @@ namespace Peldador
                 case "isatype":
                     if (args.Length != 2 || !File.Exists(args[1])) return usage(command);
                     return isAType(args[1], display);
+                case "signature":
+                    if (args.Length != 2 || !File.Exists(args[1])) return usage(command);
+                    return signature(args[1], display);
+                case "signatures":
+                    if (args.Length != 3 || !Directory.Exists(args[1])) return usage(command);
+                    return signatures(args[1], args[2], display);
+                case "match11":
+                case "diagnosis11":
+                    if (args.Length != 3 || !File.Exists(args[1]) || !File.Exists(args[2])) return usage(command);
+                    return match11(args[1], args[2], command == "diagnosis11", display);
+                case "match1n":
+                    if (args.Length != 3 || !File.Exists(args[1])) return usage(command);
+                    return match1N(args[1], args[2], display);
+                case "matchnm":
+                    if (args.Length != 4) return usage(command);
+                    return ok(script(display).neuralFilter.findMatchNM(args[1], args[2], args[3]));
+                case "tagnm":
+                    if (args.Length != 4) return usage(command);
+                    return ok(script(display).neuralFilter.findTagNM(args[1], args[2], args[3]));
+                case "retrain":
+                    if (args.Length != 3) return usage(command);
+                    return ok(script(display).neuralFilter.retraining(args[1], args[2]));
                 default:
                     Console.Error.WriteLine("unknown command: " + command + " (help lists the commands)");
                     return 2;
             }
+        }
+
+        // the filter graph as the live monitors set it up: EntryPoint80 with the ImageFinder Lite preset
+        private static EntryPoint80 script(RichTextBox display)
+        {
+            EntryPoint80 script = new EntryPoint80(display);
+            script.tranAppletPara.setImageFinderLite(script.imagePreProcessingFilter, script.imageProcessingFilter, script.reductionFilter, script.signatureFilter);
+            return script;
+        }
+
+        private static ImageSignature80 signature(EntryPoint80 script, string image)
+        {
+            return script.signatureFilter.getSignature(image, new Helper80(null).getIDFromFileName(Path.GetFileName(image)), 0, 0, 0, 0);
+        }
+
+        private static int signature(string image, RichTextBox display)
+        {
+            ImageSignature80 s = signature(script(display), image);
+            if (s == null) return 1;
+            display.AppendText(s.toString() + "\n");
+            return 0;
+        }
+
+        private static int signatures(string folder, string libraryFile, RichTextBox display)
+        {
+            EntryPoint80 script = Program.script(display);
+            ImageLibrary lib = new ImageLibrary(display);
+            string[] files = Directory.GetFiles(folder);
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string f in files)
+            {
+                if (!imageExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())) continue;
+                lib.addSignature(signature(script, f));
+            }
+            if (!lib.backup(libraryFile)) return 1;
+            display.AppendText(lib.getNumberOfSigutures() + " signatures written to " + libraryFile + "\n");
+            return 0;
+        }
+
+        private static int match11(string image1, string image2, bool diagnosis, RichTextBox display)
+        {
+            EntryPoint80 script = Program.script(display);
+            ImageSignature80 s1 = signature(script, image1), s2 = signature(script, image2);
+            Results_1N r = diagnosis ? script.neuralFilter.findMatch11_Diagnosis(s1, s2) : script.neuralFilter.findMatch11(s1, s2);
+            if (r == null) return 1;
+            int score = int.Parse(r.getScore(0));
+            display.AppendText("Score = " + score + ", threshold = " + script.neuralFilter.getThreshold()
+                + (score > 0 && score >= script.neuralFilter.getThreshold() ? ": match" : ": no match") + "\n");
+            return 0;
+        }
+
+        private static int match1N(string image, string libraryFile, RichTextBox display)
+        {
+            EntryPoint80 script = Program.script(display);
+            Results_1N r = script.neuralFilter.findMatch1N(signature(script, image), libraryFile);
+            if (r == null) return 1;
+            display.AppendText(r.getNumberOfMatches() + " matches (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
+            return 0;
         }
 
         private static int colorSegment(string image, RichTextBox display)

@@ -4,12 +4,12 @@ namespace Peldador.TransApplet80.EntryPoint80
 
     public interface I_SignatureGenerator
     {
-        ImageSignature getSignature(string imagePath, string ID);
-        ImageSignature getSignature(string imagePath);
-        ImageSignature getSignature(Bitmap b, string ID);
-        ImageSignature getSignature(Bitmap b);
-        ImageSignature getSignature(string imagePath, string ID, int x, int y, int w, int h);
-        ImageSignature getSignature(Bitmap bImg, string path, string name, string ID, int x, int y, int w, int h);
+        ImageSignature80.ImageSignature80 getSignature(string imagePath, string ID);
+        ImageSignature80.ImageSignature80 getSignature(string imagePath);
+        ImageSignature80.ImageSignature80 getSignature(Bitmap b, string ID);
+        ImageSignature80.ImageSignature80 getSignature(Bitmap b);
+        ImageSignature80.ImageSignature80 getSignature(string imagePath, string ID, int x, int y, int w, int h);
+        ImageSignature80.ImageSignature80 getSignature(Bitmap bImg, string path, string name, string ID, int x, int y, int w, int h);
 
         bool getLibrary(string[] imageAbsolutePath, string fileName);
         bool getLibrary(string[] imageAbsolutePath, string[] IDs, string fileName);

@@ -388,7 +388,7 @@ namespace Peldador.TransApplet80.MatchingEngine80
                 this.appendText(exg.ToString()+"\n");
                 return (false);
             }
-            return (true);
+            return (x);
         }
 
         public Results_1N match_1To1(ImageSignature80 sig, ImageSignature80 sig1)
