@@ -142,7 +142,7 @@ namespace AvDn
 
     }
 
-    public class AvDnFrame : IDisposable
+    public partial class AvDnFrame : IDisposable
     {
         private unsafe AVFrame* pFrame;
         public unsafe byte* buffer1;
@@ -337,7 +337,7 @@ namespace AvDn
             System.GC.SuppressFinalize(this);
         }
     }
-    public class AvDnCodecContext
+    public partial class AvDnCodecContext
     {
         private unsafe AVCodecContext* pCodecCtx;
         public unsafe AvDnCodecContext(AVCodecContext* p)
@@ -565,7 +565,7 @@ namespace AvDn
         }
     }
     
-    public class AvDnFormatContext : IDisposable
+    public partial class AvDnFormatContext : IDisposable
     {
         private unsafe AVFormatContext* pFormatCtx;
         private bool need_to_free;

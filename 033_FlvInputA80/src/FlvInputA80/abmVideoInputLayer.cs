@@ -8,6 +8,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using AvDn;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
 
 namespace Peldador.TransApplet80.FlvInputA80
 {
@@ -67,7 +68,7 @@ namespace Peldador.TransApplet80.FlvInputA80
         {
             try
             {
-                sVideoToImagesDir = System.Windows.Forms.Application.StartupPath + "\\flvtmp\\";
+                sVideoToImagesDir = Path.Combine(System.Windows.Forms.Application.StartupPath, "flvtmp") + Path.DirectorySeparatorChar;
                 if (!Directory.Exists(sVideoToImagesDir))
                 {
                     Directory.CreateDirectory(sVideoToImagesDir);
@@ -94,7 +95,7 @@ namespace Peldador.TransApplet80.FlvInputA80
         {
             try
             {
-                sVideoToImagesDir = System.Windows.Forms.Application.StartupPath + "\\"+tmpFolder+"\\";
+                sVideoToImagesDir = Path.Combine(System.Windows.Forms.Application.StartupPath, tmpFolder) + Path.DirectorySeparatorChar;
                 if (!Directory.Exists(sVideoToImagesDir))
                 {
                     Directory.CreateDirectory(sVideoToImagesDir);
@@ -346,7 +347,7 @@ namespace Peldador.TransApplet80.FlvInputA80
         private string getFileName(float i)  
         {
             string sTemp = getVideoFile();
-            int iTemp = sTemp.LastIndexOf("\\");
+            int iTemp = sTemp.LastIndexOf(Path.DirectorySeparatorChar);
             int jTemp = sTemp.LastIndexOf(".");
 
             String s1 = sTemp.Substring(iTemp + 1, jTemp - iTemp);
@@ -604,7 +605,7 @@ namespace Peldador.TransApplet80.FlvInputA80
                 getN();
             }
              
-            return NumberOfFrames / STREAM_FRAME_RATE;                     
+            return (float)NumberOfFrames / STREAM_FRAME_RATE;                     
         }
         
         private bool reSet() 
@@ -867,7 +868,7 @@ namespace Peldador.TransApplet80.FlvInputA80
                     return null;
                 }
 
-                while (iVideoStreamFrameID < iFrame && !eof)
+                while (iVideoStreamFrameID <= iFrame && !eof)
                 {
                     if (iVideoStreamFrameID < iFrame - 1)
                     {
@@ -955,13 +956,12 @@ namespace Peldador.TransApplet80.FlvInputA80
                 int Stride = width * 3;
                 
                 byte* ptr = (byte*)frame.GetData0();
-                Marshal.FreeHGlobal(bufferPtr);
-
-                bufferPtr =  Marshal.AllocHGlobal (Stride * height) ;
-                byte* pBuf = (byte*)bufferPtr;
+                this.b = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+                BitmapData bd = b.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
 
                 for (int i=0; i<height; i++)
                 {
+                    byte* pBuf = (byte*)bd.Scan0 + i * bd.Stride;
                     for (int j=0; j<Stride; j+=3)
                     {
                         *pBuf++=*(ptr+i*Stride+j+2);
@@ -970,10 +970,7 @@ namespace Peldador.TransApplet80.FlvInputA80
                     }
                 }
                
-               this.b = null;
-                
-               
-                b=new Bitmap(width,height,Stride,PixelFormat.Format24bppRgb,bufferPtr);
+                b.UnlockBits(bd);
                 packet.Dispose();
                 packet = null;
 

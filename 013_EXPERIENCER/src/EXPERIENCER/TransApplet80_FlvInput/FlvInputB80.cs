@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
 using AvDn;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
 using System.IO;
 using System.Runtime.InteropServices;
 
@@ -16,13 +17,13 @@ namespace Peldador.TransApplet80.FlvInputB80
         internal RichTextBox richTextBox1;
         internal string sVideoFile;
         internal FlvInputB_layer myLayer;
-        private Helper80 h80;
+        private Helper80.Helper80 h80;
 
         public FlvInputB80(string videoFile,RichTextBox richTextBox1a)
         {
             this.richTextBox1 = richTextBox1a;
             this.sVideoFile = videoFile;
-            h80 = new Helper80(this.richTextBox1);
+            h80 = new Helper80.Helper80(this.richTextBox1);
             myLayer = new FlvInputB_layer(this);
         }
 
@@ -30,7 +31,7 @@ namespace Peldador.TransApplet80.FlvInputB80
         {
             this.richTextBox1 = new RichTextBox();
             this.sVideoFile = videoFile;
-            h80 = new Helper80(this.richTextBox1);
+            h80 = new Helper80.Helper80(this.richTextBox1);
             myLayer = new FlvInputB_layer(this);
         }
 
@@ -38,7 +39,7 @@ namespace Peldador.TransApplet80.FlvInputB80
         {
             this.richTextBox1 = richTextBox1a;
             this.sVideoFile = videoFile;
-            h80 = new Helper80(this.richTextBox1);
+            h80 = new Helper80.Helper80(this.richTextBox1);
             myLayer = new FlvInputB_layer(this,isGUI);
         }
 
@@ -593,7 +594,7 @@ namespace Peldador.TransApplet80.FlvInputB80
                 iFrameStreams = 0;
                 int lim = 24;
 
-                while ((j = formatCtx.ReadFrame(packet)) >= 0 && iFrameStreams < lim)
+                while (iFrameStreams < lim && (j = formatCtx.ReadFrame(packet)) >= 0)
                 {
                     k = packet.StreamIndex;
 
@@ -608,7 +609,7 @@ namespace Peldador.TransApplet80.FlvInputB80
 
                     if (k == videoStream)
                     {
-                        codecCtx.DecodeVideo(frame, packet, ref frameFinished);
+                        codecCtx.DecodeVideo(frame, packet, out frameFinished);
                         iFrameStreams++;
                         if (this.canPrint)
                         {
@@ -657,15 +658,12 @@ namespace Peldador.TransApplet80.FlvInputB80
             {
                 newBound = width * 3;
                 srcData = (byte*)frame.GetData0();
-                Marshal.FreeHGlobal(this.bufferPtr);
-                bufferPtr = Marshal.AllocHGlobal(newBound * height);
-                if (bufferPtr == IntPtr.Zero)
-                {
-                    return new Bitmap(width, height);
-                }
-                dest = (byte*)bufferPtr;
+                b = null;
+                b = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+                BitmapData bd = b.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
                 for (y = 0; y < height; ++y)
                 {
+                    dest = (byte*)bd.Scan0 + y * bd.Stride;
                     for (x = 0; x < newBound; x += 3)
                     {
                         *(dest++) = *(srcData + y * newBound + x + 2);
@@ -674,8 +672,7 @@ namespace Peldador.TransApplet80.FlvInputB80
                     }
                 }
 
-                b = null;
-                b = new Bitmap(width, height, newBound, PixelFormat.Format24bppRgb, this.bufferPtr);
+                b.UnlockBits(bd);
                     
                 if (packet != null)
                 {
@@ -736,12 +733,12 @@ namespace Peldador.TransApplet80.FlvInputB80
                 iFrameStreams = 0;
                 int lim = 1;
 
-                while (formatCtx.ReadFrame(packet) >= 0 && iFrameStreams < lim)
+                while (iFrameStreams < lim && formatCtx.ReadFrame(packet) >= 0)
                 {
                     k = packet.StreamIndex;
                     if (k == videoStream)
                     {
-                        codecCtx.DecodeVideo(frame, packet, ref frameFinished);
+                        codecCtx.DecodeVideo(frame, packet, out frameFinished);
                         iFrameStreams++;
                     }
                     packet.Dispose();
