@@ -53,17 +53,16 @@ namespace Peldador
             }
         }
 
-        // 033's export, Start/End/Step as 033 defaults them; the folder goes in with its trailing separator
+        // 033's export into its images folder, Start/End/Step as 033 defaults them
         private static bool video2images(string video, string folder, RichTextBox display)
         {
-            TransApplet80.FlvInputA80.VideoInput80 input = new TransApplet80.FlvInputA80.VideoInput80();
+            TransApplet80.FlvInputA80.VideoInput80 input = new TransApplet80.FlvInputA80.VideoInput80(Path.GetFullPath(folder));
             if (!input.setVideoFile(video))
             {
                 display.AppendText("Cannot open the video: " + video + "\n");
                 return false;
             }
-            string dir = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            input.setVideoToImagesDir(dir);
+            string dir = input.getVideoToImagesDir();
             if (!input.videoToImages())
             {
                 display.AppendText(input.getMessage());
