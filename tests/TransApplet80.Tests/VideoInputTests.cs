@@ -7,6 +7,10 @@ using System.Windows.Forms;
 using Peldador.TransApplet80.FlvInputB80;
 using Xunit;
 
+// Mono's Windows Forms (X11, fontconfig) is not thread-safe: test classes that create controls, as
+// these and AutoRetrainTests do, crash the test host when they run in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TransApplet80.Tests
 {
     public class VideoInputTests
