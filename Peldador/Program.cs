@@ -203,6 +203,8 @@ namespace Peldador
                     + ", reduced to " + t.getW() + " x " + t.getH() + " with " + on + " cells on\n");
             }
             return 0;
+        }
+
         // 033's export into its images folder, Start/End/Step as 033 defaults them
         private static bool video2images(string video, string folder, RichTextBox display)
         {
