@@ -10,6 +10,11 @@ using EntryPoint80 = Peldador.TransApplet80.EntryPoint80.EntryPoint80;
 using Peldador.TransApplet80.Helper80;
 using Peldador.TransApplet80.ImageLibrary80;
 using Peldador.TransApplet80.ImageSignature80;
+using Peldador.TransApplet80.ImageSignatureFilterSegment80;
+using Peldador.TransApplet80.ModelBasedSegments;
+using Peldador.TransApplet80.SampleSegment;
+using Peldador.TransApplet80.SampleSegments;
+using Peldador.TransApplet80.HarrSegment;
 using Peldador.TransApplet80.HistogramSegment;
 using Peldador.TransApplet80.ImagePacket80;
 using Peldador.TransApplet80.ImagePreProcessing80;
@@ -35,6 +40,11 @@ namespace Peldador
             { "diagnosis11", "diagnosis11 <image1> <image2>: 1:1 match with the comparison of each attribute" },
             { "retrain", "retrain <library.txt> <match.txt>: trains the neural filter on the pairs of match.txt" },
             { "autoretrain", "autoretrain <folder>: prepares a folder of class subfolders for retraining (019)" },
+            { "harrsegment", "harrsegment <key image> <source image>: where the key appears in the source (015, Haar filter 031)" },
+            { "samplesegment", "samplesegment <search image> <sample image>: the areas of the search image that look like the sample (049)" },
+            { "samplesegments", "samplesegments <sample image> <folder>: the areas like the sample in each image of the folder (050)" },
+            { "modelsegment", "modelsegment <image>...: model-based segments (connection, histogram, colour, hue) of the images (046)" },
+            { "segmentlibrary", "segmentlibrary <model|sample|modelimages|sampleimages> <output> [<sample image>] <image>...: segment signature library or segment images (038)" },
             { "colorsegment", "colorsegment <image>: colour segments of an image (004)" },
             { "histogramsegment", "histogramsegment <image>: segments of an image from its projection histograms (036)" },
             { "isatype", "isatype <image>: dark-frame percentage and processed images of an image (040)" },
@@ -67,6 +77,20 @@ namespace Peldador
                 case "autoretrain":
                     if (args.Length != 2) return usage(command);
                     return ok(new TransApplet80.AutoRetrain.AutoRetrain(display).start(args[1]));
+                case "harrsegment":
+                    if (args.Length != 3 || !File.Exists(args[1]) || !File.Exists(args[2])) return usage(command);
+                    return harrSegment(args[1], args[2], display);
+                case "samplesegment":
+                    if (args.Length != 3 || !File.Exists(args[1]) || !File.Exists(args[2])) return usage(command);
+                    return segments(new SampleSegment(display, script(display)).getSampleSegment(new Bitmap(args[1]), new Bitmap(args[2])), display);
+                case "samplesegments":
+                    if (args.Length != 3 || !File.Exists(args[1]) || !Directory.Exists(args[2])) return usage(command);
+                    return segments(new SampleSegments(display, new PictureBox(), script(display)).getSampleSegment(images(args[2]), new Bitmap(args[1])), display);
+                case "modelsegment":
+                    if (args.Length < 2) return usage(command);
+                    return segments(new ModelBasedSegments(display, new PictureBox(), script(display)).getModelSegment(args.Skip(1).ToArray()), display);
+                case "segmentlibrary":
+                    return segmentLibrary(args, display);
                 case "colorsegment":
                     if (args.Length != 2) return usage(command);
                     return colorSegment(args[1], display);
@@ -135,13 +159,7 @@ namespace Peldador
         {
             EntryPoint80 script = Program.script(display);
             ImageLibrary lib = new ImageLibrary(display);
-            string[] files = Directory.GetFiles(folder);
-            Array.Sort(files, StringComparer.Ordinal);
-            foreach (string f in files)
-            {
-                if (!imageExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())) continue;
-                lib.addSignature(signature(script, f));
-            }
+            foreach (string f in images(folder)) lib.addSignature(signature(script, f));
             if (!lib.backup(libraryFile)) return 1;
             display.AppendText(lib.getNumberOfSigutures() + " signatures written to " + libraryFile + "\n");
             return 0;
@@ -166,6 +184,64 @@ namespace Peldador
             if (r == null) return 1;
             display.AppendText(r.getNumberOfMatches() + " matches (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
             return 0;
+        }
+
+        // 015 keeps its key and candidate images in the program's temp folder; the neural filter is set
+        // as 044's setting_ImageFinderSeg sets it for segment search
+        private static int harrSegment(string key, string source, RichTextBox display)
+        {
+            Directory.CreateDirectory(Path.Combine(Application.StartupPath, "temp"));
+            EntryPoint80 script = Program.script(display);
+            script.neuralFilter.setThreshold(0);
+            script.neuralFilter.setNeuralFilterFaultScale(50);
+            script.neuralFilter.setBlurring(40);
+            script.neuralFilter.setSensitivity(80);
+            HarrSegment hs = new HarrSegment(display);
+            hs.setImageSignatureFilter(script.signatureFilter);
+            hs.setNeuralFilter(script.neuralFilter);
+            Results_1N r = hs.match11(new Bitmap(key), new Bitmap(source), new Helper80(null).getIDFromFileName(Path.GetFileName(source)),
+                new Helper80(null).getDirectory(source), Path.GetFileName(source), new PictureBox());
+            if (r == null) return 1;
+            display.AppendText(r.getNumberOfMatches() + " places (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
+            return 0;
+        }
+
+        private static int segments(Results_1N r, RichTextBox display)
+        {
+            if (r == null) return 1;
+            display.AppendText(r.getNumberOfMatches() + " segments (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
+            return 0;
+        }
+
+        // 038: the single-image form for one image, the array form for several
+        private static int segmentLibrary(string[] args, RichTextBox display)
+        {
+            string[] jobs = { "model", "sample", "modelimages", "sampleimages" };
+            bool sample = args.Length > 1 && args[1].StartsWith("sample");
+            int first = sample ? 4 : 3;
+            if (args.Length <= first || !jobs.Contains(args[1]) || (sample && !File.Exists(args[3]))) return usage(args[0]);
+            ImageSignatureFilterSegment80 s = new ImageSignatureFilterSegment80(display, script(display));
+            string output = args[2];
+            string[] inputs = args.Skip(first).ToArray();
+            bool one = inputs.Length == 1;
+            switch (args[1])
+            {
+                case "model":
+                    return ok(one ? s.getSegmentLibrary_Modelbased(inputs[0], output) : s.getSegmentLibrary_Modelbased(inputs, output));
+                case "sample":
+                    return ok(one ? s.getSegmentLibrary_Samplebased(inputs[0], args[3], output) : s.getSegmentLibrary_Samplebased(inputs, args[3], output));
+                case "modelimages":
+                    return ok(one ? s.getImageFiles_Modelbased(inputs[0], output) : s.getImageFiles_Modelbased(inputs, output));
+                default:
+                    return ok(one ? s.getImageFiles_Samplebased(inputs[0], args[3], output) : s.getImageFiles_Samplebased(inputs, args[3], output));
+            }
+        }
+
+        private static string[] images(string folder)
+        {
+            string[] files = Directory.GetFiles(folder).Where(f => imageExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())).ToArray();
+            Array.Sort(files, StringComparer.Ordinal);
+            return files;
         }
 
         private static int colorSegment(string image, RichTextBox display)

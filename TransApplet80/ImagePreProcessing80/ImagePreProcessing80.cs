@@ -143,7 +143,11 @@ namespace Peldador.TransApplet80.ImagePreProcessing80
             {
                 g.InterpolationMode = InterpolationMode.HighQualityBilinear;
                 g.PixelOffsetMode = PixelOffsetMode.HighQuality;
-                g.DrawImage(b, new Rectangle(0, 0, w, h), 0, 0, b.Width, b.Height, GraphicsUnit.Pixel);
+                using (ImageAttributes edges = new ImageAttributes())
+                {
+                    edges.SetWrapMode(WrapMode.TileFlipXY);  // no dark border from outside the image
+                    g.DrawImage(b, new Rectangle(0, 0, w, h), 0, 0, b.Width, b.Height, GraphicsUnit.Pixel, edges);
+                }
             }
             return r;
         }

@@ -1,9 +1,11 @@
+using System;
 using System.Windows.Forms;
 
 namespace Peldador.TransApplet80.VideoAttributor80
 {
     // Attributes of one frame from the packet's reduction grid: the grid is cut into 10 x 10 blocks,
-    // and attribute k (0..99) is the percentage of "on" cells in block (k % 10, k / 10).
+    // and attribute k (0..99) is the percentage of "on" cells around block (k % 10, k / 10): the block
+    // and half a block on each side, so that a small shift changes the attributes little.
     public class VideoAttributor80
     {
         private const int ON = 48;
@@ -20,20 +22,22 @@ namespace Peldador.TransApplet80.VideoAttributor80
         public bool initialization()
         {
             int W = imgpk.normalizationW, H = imgpk.normalizationH;
-            int[] on = new int[100], all = new int[100];
             if (imgpk.normalization == null || W <= 0 || H <= 0)
             {
                 h80.appendText("VideoAttributor80: no reduced image!\n");
                 return false;
             }
-            for (int j = 0; j < H; j++)
-                for (int i = 0; i < W; i++)
-                {
-                    int k = i * 10 / W + (j * 10 / H) * 10;
-                    all[k]++;
-                    if (imgpk.normalization[i + j * W] > ON) on[k]++;
-                }
-            for (int k = 0; k < 100; k++) attributes[k] = all[k] == 0 ? 0 : on[k] * 100 / all[k];
+            for (int k = 0; k < 100; k++)
+            {
+                int on = 0, all = 0;
+                for (int j = Math.Max(0, (k / 10 * 2 - 1) * H / 20); j < Math.Min(H, (k / 10 * 2 + 3) * H / 20); j++)
+                    for (int i = Math.Max(0, (k % 10 * 2 - 1) * W / 20); i < Math.Min(W, (k % 10 * 2 + 3) * W / 20); i++)
+                    {
+                        all++;
+                        if (imgpk.normalization[i + j * W] > ON) on++;
+                    }
+                attributes[k] = all == 0 ? 0 : on * 100 / all;
+            }
             return true;
         }
 

@@ -18,7 +18,7 @@ namespace TransApplet80.Tests
             if (other)
                 return draw(200, 200, Color.White, Color.Black, new Rectangle(100, 10, 90, 50), grey, new Rectangle(10, 100, 50, 90));
             return draw(200, 200, Color.White, Color.Black, new Rectangle(20 + shift, 30 + shift, 80, 60),
-                grey, new Rectangle(110 + shift, 110 + shift, 60, 70), Color.Black, new Rectangle(160, 20, extraSquare ? 20 : 0, extraSquare ? 20 : 0));
+                grey, new Rectangle(110 + shift, 110 + shift, 60, 70), Color.Black, new Rectangle(155, 15, extraSquare ? 30 : 0, extraSquare ? 30 : 0));
         }
 
         private static string folder()

@@ -7,7 +7,7 @@ public class ColorSegment {
     public Peldador.TransApplet80.ImagePreProcessing80.ImagePreProcessing80 ipp80;
     public Peldador.TransApplet80.ImageProcessing80.ImageProcessing80 ip70;
     public Peldador.TransApplet80.ReductionFilter80.ReductionFilter80 rd70;
-    ConnectionSegmentLayer cl70;
+    internal ConnectionSegmentLayer cl70;
     internal Peldador.TransApplet80.Helper80.Helper80 h80;
     internal Peldador.TransApplet80.Results_1N80.Results_1N rTemp;
 	public ColorSegment(RichTextBox dis, Peldador.TransApplet80.ImagePreProcessing80.ImagePreProcessing80 ippa,

@@ -12,6 +12,7 @@ namespace Peldador.TransApplet80.EntryPoint80
         public ImageSignatureFilter80.ImageSignatureFilter signatureFilter;
         public BioFilter80.BioFilter bioFilter;
         public NeuralFilter80.NeuralFilter neuralFilter;
+        public NeuralNet80.NeuralNet80 neuralNetFilter;
         public TransAppletParameters.TranaAppletParameters tranAppletPara;
         public ImageSignature80.ImageSignature80 imageSignature;
         public Results_1N80.Results_1N results_1N;
@@ -25,6 +26,7 @@ namespace Peldador.TransApplet80.EntryPoint80
             signatureFilter = new ImageSignatureFilter80.ImageSignatureFilter(display, imagePacket, imagePreProcessingFilter, imageProcessingFilter, reductionFilter);
             bioFilter = new BioFilter80.BioFilter(signatureFilter, display);
             neuralFilter = new NeuralFilter80.NeuralFilter(signatureFilter, bioFilter, display);
+            neuralNetFilter = new NeuralNet80.NeuralNet80(display, imagePacket, reductionFilter, signatureFilter, bioFilter, neuralFilter);
             tranAppletPara = new TransAppletParameters.TranaAppletParameters();
             imageSignature = new ImageSignature80.ImageSignature80();
             results_1N = new Results_1N80.Results_1N(display);

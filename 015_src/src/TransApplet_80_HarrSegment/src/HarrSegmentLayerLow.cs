@@ -25,7 +25,7 @@ namespace Peldador.TransApplet80.HarrSegment
         internal int[] hArray = null;
         internal ImageSignature80.ImageSignature80 sig1 = null;
         internal ImageSignature80.ImageSignature80 sig2 = null;
-        internal string softwareDir = Application.StartupPath + '\\';
+        internal string softwareDir = Application.StartupPath + Path.DirectorySeparatorChar;
         private int tempFileCount = 0;
         private Graphics g = null;
         public HarrSegmentLayerLow(RichTextBox r)        
@@ -194,7 +194,7 @@ if(input == 0) {
                     // from files
                     fileNameTemp = getKeyString();
                         
-if(!(Directory.Exists(softwareDir + "temp\\"))) {
+if(!(Directory.Exists(softwareDir + "temp" + Path.DirectorySeparatorChar))) {
                         appendText("Folder, " + fileNameTemp + " does not exist!\n");
                         return false;
 }
@@ -231,7 +231,7 @@ if(canPrint) {
         private string getKeyString()
         {
             string fileNameTemp;
-            fileNameTemp = softwareDir + "temp\\" + "key_"
+            fileNameTemp = softwareDir + "temp" + Path.DirectorySeparatorChar + "key_"
             + DateTime.Now.Hour + "_"
             + DateTime.Now.Minute + "_"
             + DateTime.Now.Second + ".jpg";
@@ -290,7 +290,7 @@ if(canPrint) {
         private string getTempString(int i)
         {
             tempFileCount = (tempFileCount + 1) % 10;
-            string fileNameTemp = softwareDir + "temp\\" + "temp_"
+            string fileNameTemp = softwareDir + "temp" + Path.DirectorySeparatorChar + "temp_"
                                           + tempFileCount + ".jpg";
             return fileNameTemp;
         }

@@ -155,6 +155,7 @@ namespace Peldador.TransApplet80.ImageSignatureFilterSegment80
             catch (Exception e)
             {
                 f.appendText(e + "\n");
+                return false;
             }
             
             return true;

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Peldador.TransApplet80.SmallSegment80;
 using Peldador.TransApplet80.Results_1N80;
+using Results_1N = Peldador.TransApplet80.Results_1N80.Results_1N;
 using Peldador.TransApplet80.NeuralNet80;
 using Peldador.TransApplet80.NeuralNetInterface80;
 using Peldador.TransApplet80.ImageProcessing80;

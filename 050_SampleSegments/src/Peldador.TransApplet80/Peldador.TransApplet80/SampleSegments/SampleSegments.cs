@@ -6,6 +6,7 @@ using System.Threading;
 using Peldador.TransApplet80.Helper80;
 using Peldador.TransApplet80.EntryPoint80;
 using Peldador.TransApplet80.Results_1N80;
+using Results_1N = Peldador.TransApplet80.Results_1N80.Results_1N;
 using Peldador.TransApplet80.SmallSegment80;
 
 namespace Peldador.TransApplet80.SampleSegments
