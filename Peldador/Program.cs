@@ -15,8 +15,17 @@ using Peldador.TransApplet80.ImagePacket80;
 using Peldador.TransApplet80.ImagePreProcessing80;
 using Peldador.TransApplet80.ImageProcessing80;
 using Peldador.TransApplet80.IsATypeImage;
+using Peldador.TransApplet80.MatchingEngineSorted80;
+using Peldador.TransApplet80.MatchingEngineTraining80;
+using Peldador.TransApplet80.MatchingEngineTrainingBF80;
+using Peldador.TransApplet80.MatchingEngineUS80;
 using Peldador.TransApplet80.ReductionFilter80;
 using Peldador.TransApplet80.Results_1N80;
+using Peldador.TransApplet80.SignatureGenerator80;
+using Peldador.TransApplet80.SortinEngine80;
+using Peldador.TransApplet80.TrainingPostProcessing;
+using Peldador.TransApplet80.UnsupervisedFilter80;
+using SortedEngine = Peldador.TransApplet80.MatchingEngineSorted80.MatchingEngine;
 
 namespace Peldador
 {
@@ -34,6 +43,14 @@ namespace Peldador
             { "tagnm", "tagnm <library1.txt> <library2.txt> <output>: gives each library1 record the key words of its best library2 match" },
             { "diagnosis11", "diagnosis11 <image1> <image2>: 1:1 match with the comparison of each attribute" },
             { "retrain", "retrain <library.txt> <match.txt>: trains the neural filter on the pairs of match.txt" },
+            { "us11", "us11 <image1> <image2>: 1:1 match through the unsupervised filter (024 over 032's engine)" },
+            { "us1n", "us1n <image> <library.txt>: 1:N match through 032's unsupervised engine, best first" },
+            { "usnm", "usnm <library1.txt> <library2.txt> <output>: 032's N:M, written to output, .htm and .html" },
+            { "sorted11", "sorted11 <image1> <image2>: 1:1 match through 045's sorted engine" },
+            { "sorted1n", "sorted1n <image> <library.txt>: 1:N match through 045's sorted engine (the library sorted on attribute 0 first)" },
+            { "sortednm", "sortednm <library1.txt> <library2.txt> <output>: 045's N:M, written to output, .htm and .html" },
+            { "sorteddiagnosis", "sorteddiagnosis <image1> <image2>: 045's diagnosis: both signatures and the first attribute out of bounds" },
+            { "smooth", "smooth <input> <output> <working folder> [max]: 1-2-1 moving average of a training file's curves (052)" },
             { "autoretrain", "autoretrain <folder>: prepares a folder of class subfolders for retraining (019)" },
             { "colorsegment", "colorsegment <image>: colour segments of an image (004)" },
             { "histogramsegment", "histogramsegment <image>: segments of an image from its projection histograms (036)" },
@@ -62,6 +79,26 @@ namespace Peldador
                 case "help":
                     for (int i = 0; i < commands.GetLength(0); i++) Console.WriteLine(commands[i, 1]);
                     return 0;
+                case "us11":
+                case "sorted11":
+                    if (args.Length != 3 || !File.Exists(args[1]) || !File.Exists(args[2])) return usage(command);
+                    return command == "us11" ? us11(args[1], args[2], display) : sorted11(args[1], args[2], display);
+                case "us1n":
+                case "sorted1n":
+                    if (args.Length != 3 || !File.Exists(args[1])) return usage(command);
+                    return command == "us1n" ? us1N(args[1], args[2], display) : sorted1N(args[1], args[2], display);
+                case "usnm":
+                    if (args.Length != 4) return usage(command);
+                    return usNM(args[1], args[2], args[3], display);
+                case "sortednm":
+                    if (args.Length != 4) return usage(command);
+                    return sortedNM(args[1], args[2], args[3], display);
+                case "sorteddiagnosis":
+                    if (args.Length != 3 || !File.Exists(args[1]) || !File.Exists(args[2])) return usage(command);
+                    return sortedDiagnosis(args[1], args[2], display);
+                case "smooth":
+                    if (!(args.Length == 4 || args.Length == 5 && args[4] == "max") || !File.Exists(args[1]) || !Directory.Exists(args[3])) return usage(command);
+                    return smooth(args[1], args[2], args[3], args.Length == 5, display);
                 case "autoretrain":
                     if (args.Length != 2) return usage(command);
                     return ok(new TransApplet80.AutoRetrain.AutoRetrain(display).start(args[1]));
@@ -158,6 +195,128 @@ namespace Peldador
             if (r == null) return 1;
             display.AppendText(r.getNumberOfMatches() + " matches (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
             return 0;
+        }
+
+        // The unsupervised setting: 047's fault scale (an attribute may differ by 50 %) and threshold (0),
+        // scores 0..100, and room for a shifted copy (10 attributes out of tolerance, sensitivity 200).
+        private static UnsupervisedFilter unsupervised(UnsupervisedFilter f)
+        {
+            f.setUnsupervisedFilterFaultScale(50);
+            f.setThreshold(0);
+            f.setUseRelativeScore(1);
+            f.setBlurring(10);
+            f.setSensitivity(200);
+            return f;
+        }
+
+        private static MatchingEngineUS80 unsupervised(RichTextBox display)
+        {
+            MatchingEngineUS80 me = new MatchingEngineUS80(display);
+            me.setUnserpervisedScale(50);
+            me.setThreshold(0);
+            me.setUseRelativeScore(1);
+            me.setBlurring(10);
+            me.setSensitivity(200);
+            return me;
+        }
+
+        private static int us11(string image1, string image2, RichTextBox display)
+        {
+            EntryPoint80 script = Program.script(display);
+            ImageSignature80 s1 = signature(script, image1), s2 = signature(script, image2);
+            if (s1 == null || s2 == null) return 1;
+            return score11(unsupervised(script.unsupervisedFilter).findMatch11(s1, s2), display);
+        }
+
+        // one row with the score when the signatures compare, none when they don't
+        private static int score11(Results_1N r, RichTextBox display)
+        {
+            if (r == null) return 1;
+            display.AppendText(r.getNumberOfMatches() == 0 ? "No match\n" : "Score = " + r.getScore(0) + ": match\n");
+            return 0;
+        }
+
+        private static int us1N(string image, string libraryFile, RichTextBox display)
+        {
+            ImageSignature80 s = signature(script(display), image);
+            ImageLibrary lib = new ImageLibrary(display);
+            if (s == null || !lib.load(libraryFile)) return 1;
+            MatchingEngineUS80 me = unsupervised(display);
+            me.setLibrary(lib);
+            Results_1N r = me.findMatch_US(s);
+            display.AppendText(r.getNumberOfMatches() + " matches (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
+            return 0;
+        }
+
+        private static int usNM(string library1, string library2, string output, RichTextBox display)
+        {
+            return total(unsupervised(display).findMatchNM(library1, library2, output), output, display);
+        }
+
+        // the N:M reports end with the total
+        private static int total(bool done, string output, RichTextBox display)
+        {
+            if (!done) return 1;
+            display.AppendText(File.ReadLines(output).Last() + "\n");
+            return 0;
+        }
+
+        // 045's engine with the neural filter's starting bounds and setting (blurring 3, sensitivity 2,
+        // relative scores) and 045's threshold (0)
+        private static SortedEngine sorted(int nAttributes, RichTextBox display)
+        {
+            SortedEngine me = new SortedEngine(display);
+            me.setNFTraining(new MatchingEngineTraining80(nAttributes, new MessageWindow(display)));
+            me.setBFTraining(new MatchingEngineTrainingBF80(nAttributes));
+            me.setBlurring(3);
+            me.setSensitivity(2);
+            me.setUseRelativeScore(1);
+            return me;
+        }
+
+        private static int sorted11(string image1, string image2, RichTextBox display)
+        {
+            EntryPoint80 script = Program.script(display);
+            ImageSignature80 s1 = signature(script, image1), s2 = signature(script, image2);
+            if (s1 == null || s2 == null) return 1;
+            return score11(sorted(s1.getNumberOfAttributes(), display).findMatch11(s1, s2), display);
+        }
+
+        private static int sorted1N(string image, string libraryFile, RichTextBox display)
+        {
+            ImageSignature80 s = signature(script(display), image);
+            ImageLibrary lib = new ImageLibrary(display);
+            if (s == null || !lib.load(libraryFile) || !new SortingEngine(display).sort(lib)) return 1;
+            SortedEngine me = sorted(s.getNumberOfAttributes(), display);
+            me.setLibrarySorted(lib);
+            Results_1N r = me.findMatch(s);
+            display.AppendText(r.getNumberOfMatches() + " matches (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
+            return 0;
+        }
+
+        private static int sortedNM(string library1, string library2, string output, RichTextBox display)
+        {
+            ImageLibrary lib2 = new ImageLibrary(display);
+            if (!lib2.load(library2)) return 1;
+            return total(sorted(lib2.getList().getM(), display).findMatchNM(library1, lib2, output), output, display);
+        }
+
+        private static int sortedDiagnosis(string image1, string image2, RichTextBox display)
+        {
+            EntryPoint80 script = Program.script(display);
+            ImageSignature80 s1 = signature(script, image1);
+            if (s1 == null) return 1;
+            MatchingEngineSortedLayer layer = new MatchingEngineSortedLayer(sorted(s1.getNumberOfAttributes(), display));
+            int result = new MatchingEngineSortedDiagonosis(new SignatureGenerator(script.signatureFilter), layer).runDiagonosis(image1, image2);
+            display.AppendText("Diagnosis = " + result + "\n");
+            return result < 0 ? 1 : 0;
+        }
+
+        private static int smooth(string input, string output, string workingFolder, bool max, RichTextBox display)
+        {
+            DataStructurePostProcessing p = new DataStructurePostProcessing(display);
+            string folder = workingFolder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return ok(max ? p.p1Toq1Max(input, output, folder) : p.p1Toq1(input, output, folder));
         }
 
         private static int colorSegment(string image, RichTextBox display)

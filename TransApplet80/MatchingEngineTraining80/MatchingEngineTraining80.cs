@@ -13,7 +13,7 @@ namespace Peldador.TransApplet80.MatchingEngineTraining80
         internal const int DEFAULT_SUM = 1500, DEFAULT_ATTRIBUTE = 50, DEFAULT_RELATIVE = 200;
         private DataStructureNF abmtga, abmtga1;
 
-        internal MatchingEngineTraining80(int nAttributes, MessageWindow msg)
+        public MatchingEngineTraining80(int nAttributes, MessageWindow msg)
         {
             abmtga = new DataStructureNF(nAttributes, N_QUANTIZATION, msg);
             abmtga1 = new DataStructureNF(nAttributes, N_QUANTIZATION, msg);

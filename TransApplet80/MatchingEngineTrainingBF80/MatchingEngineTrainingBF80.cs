@@ -10,7 +10,7 @@ namespace Peldador.TransApplet80.MatchingEngineTrainingBF80
         internal int faultScale = 2;
         private BioFilterWeights abmbilsw, scaled;
 
-        internal MatchingEngineTrainingBF80(int nAttributes)
+        public MatchingEngineTrainingBF80(int nAttributes)
         {
             abmbilsw = new BioFilterWeights(nAttributes);
             for (int k = 0; k < nAttributes; k++)

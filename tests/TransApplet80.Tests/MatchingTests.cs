@@ -12,7 +12,7 @@ namespace TransApplet80.Tests
     public class MatchingTests
     {
         // two dark rectangles on white, moved by shift pixels; "other" puts them elsewhere
-        private static Bitmap scene(int shift, bool other = false, bool extraSquare = false)
+        internal static Bitmap scene(int shift, bool other = false, bool extraSquare = false)
         {
             Color grey = Color.FromArgb(48, 48, 48);
             if (other)
@@ -21,7 +21,7 @@ namespace TransApplet80.Tests
                 grey, new Rectangle(110 + shift, 110 + shift, 60, 70), Color.Black, new Rectangle(160, 20, extraSquare ? 20 : 0, extraSquare ? 20 : 0));
         }
 
-        private static string folder()
+        internal static string folder()
         {
             string f = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(f);
@@ -31,14 +31,14 @@ namespace TransApplet80.Tests
             return f;
         }
 
-        private static string run(params string[] args)
+        internal static string run(params string[] args)
         {
             RichTextBox box = new RichTextBox();
             Assert.Equal(0, Peldador.Program.run(args, box));
             return box.Text;
         }
 
-        private static EntryPoint80 script()
+        internal static EntryPoint80 script()
         {
             EntryPoint80 s = new EntryPoint80(new RichTextBox());
             s.tranAppletPara.setImageFinderLite(s.imagePreProcessingFilter, s.imageProcessingFilter, s.reductionFilter, s.signatureFilter);

@@ -10,6 +10,7 @@ namespace Peldador.TransApplet80.EntryPoint80
         public ImageProcessing80.ImageProcessing80 imageProcessingFilter;
         public ReductionFilter80.ReductionFilter80 reductionFilter;
         public ImageSignatureFilter80.ImageSignatureFilter signatureFilter;
+        public UnsupervisedFilter80.UnsupervisedFilter unsupervisedFilter;
         public BioFilter80.BioFilter bioFilter;
         public NeuralFilter80.NeuralFilter neuralFilter;
         public TransAppletParameters.TranaAppletParameters tranAppletPara;
@@ -23,6 +24,7 @@ namespace Peldador.TransApplet80.EntryPoint80
             imageProcessingFilter = new ImageProcessing80.ImageProcessing80();
             reductionFilter = new ReductionFilter80.ReductionFilter80();
             signatureFilter = new ImageSignatureFilter80.ImageSignatureFilter(display, imagePacket, imagePreProcessingFilter, imageProcessingFilter, reductionFilter);
+            unsupervisedFilter = new UnsupervisedFilter80.UnsupervisedFilter(signatureFilter, display);
             bioFilter = new BioFilter80.BioFilter(signatureFilter, display);
             neuralFilter = new NeuralFilter80.NeuralFilter(signatureFilter, bioFilter, display);
             tranAppletPara = new TransAppletParameters.TranaAppletParameters();

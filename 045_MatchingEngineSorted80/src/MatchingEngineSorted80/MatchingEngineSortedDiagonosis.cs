@@ -5,12 +5,8 @@ using Peldador.TransApplet80.ImageSignaturList80;
 using Peldador.TransApplet80.SignatureGenerator80;
 using Peldador.TransApplet80.Helper80;
 using Peldador.TransApplet80.MatchingEngine80;
-using Peldador.TransApplet80.BinaryHelper80;
 using Peldador.TransApplet80.MatchingEngineTraining80;
 using Peldador.TransApplet80.ImageLibrary80;
-using abm.cs;
-using abmbm;
-using BioneticLib;
 
 namespace Peldador.TransApplet80.MatchingEngineSorted80 
 {

@@ -3,14 +3,10 @@ using System.Text;
 using System.Windows.Forms;
 using Peldador.TransApplet80.ImageSignaturList80;
 using Peldador.TransApplet80.Helper80;
-using Peldador.TransApplet80.BinaryHelper80;
 using Peldador.TransApplet80.MatchingEngineTraining80;
 using Peldador.TransApplet80.MatchingEngineTrainingBF80;
 using Peldador.TransApplet80.ImageLibrary80;
 using Peldador.TransApplet80.Results_1N80;
-using abm.cs;
-using abmbm;
-using BioneticLib;
 
 namespace Peldador.TransApplet80.MatchingEngineSorted80 
 {
@@ -35,7 +31,7 @@ namespace Peldador.TransApplet80.MatchingEngineSorted80
 		{
 			int i, i1;
 			int n1 = c1.getNumberOfAttributes();
-			int n2 = c1.getNumberOfAttributes();
+			int n2 = c2.getNumberOfAttributes();
 			M = Math.Min(n1, n2);
 
 

@@ -36,6 +36,7 @@ namespace Peldador.TransApplet80.TrainingPostProcessing
 			catch (Exception ee) 
 			{
 				appendText(ee.ToString());
+				return false;
 			}
 			try 
 			{
@@ -171,6 +172,7 @@ namespace Peldador.TransApplet80.TrainingPostProcessing
 			catch (Exception eee) 
 			{
 				appendText(eee.ToString() + "\n");
+				return false;
 			}
 			return true;
 		}
@@ -347,6 +349,7 @@ namespace Peldador.TransApplet80.TrainingPostProcessing
 			catch (Exception e) 
 			{
 				appendText(e.ToString() + "\n");
+				return false;
 			}
 			return true;
 		}

@@ -64,7 +64,7 @@ namespace Peldador.TransApplet80.TrainingPostProcessing
                 //split p1.txt
                 t = dsSaveOpen.split(dsSaveOpen.abmtga, workingfolder);
                 if (t) { richTextBox1.AppendText("Splited!\n"); }
-                else {   richTextBox1.AppendText("Split fails!\n"); }
+                else {   richTextBox1.AppendText("Split fails!\n"); return false; }
 
                 if (canPrint)
                 { appendText("3. Modify files in " + workingfolder + "\n"); }
@@ -72,7 +72,7 @@ namespace Peldador.TransApplet80.TrainingPostProcessing
                 //modify p1
                 t = dsModify.modify(workingfolder, DataStructureModification.Constant_3_121);
                 if (t) { richTextBox1.AppendText("Modified!\n"); }
-                else { richTextBox1.AppendText("Modify fails!\n"); }
+                else { richTextBox1.AppendText("Modify fails!\n"); return false; }
 
 
                 if(canPrint)
@@ -80,7 +80,7 @@ namespace Peldador.TransApplet80.TrainingPostProcessing
 
                 t = dsSaveOpen.combine(workingfolder, outputFile);
                 if (t) { richTextBox1.AppendText("Comnined!\n"); }
-                else { richTextBox1.AppendText("Combine fails!\n"); }
+                else { richTextBox1.AppendText("Combine fails!\n"); return false; }
 
 
                 return true;
@@ -126,7 +126,7 @@ namespace Peldador.TransApplet80.TrainingPostProcessing
                 //split p1.txt
                 t = dsSaveOpen.split(dsSaveOpen.abmtga, workingfolder);
                 if (t) { richTextBox1.AppendText("Splited!\n"); }
-                else { richTextBox1.AppendText("Split fails!\n"); }
+                else { richTextBox1.AppendText("Split fails!\n"); return false; }
 
                 if (canPrint)
                 { appendText("3. Modify files in " + workingfolder + "\n"); }
@@ -134,7 +134,7 @@ namespace Peldador.TransApplet80.TrainingPostProcessing
                 //modify p1
                 t = dsModify.modifyMax(workingfolder, DataStructureModification.Constant_3_121);
                 if (t) { richTextBox1.AppendText("Modified!\n"); }
-                else { richTextBox1.AppendText("Modify fails!\n"); }
+                else { richTextBox1.AppendText("Modify fails!\n"); return false; }
 
 
                 if (canPrint)
@@ -142,7 +142,7 @@ namespace Peldador.TransApplet80.TrainingPostProcessing
 
                 t = dsSaveOpen.combine(workingfolder, outputFile);
                 if (t) { richTextBox1.AppendText("Comnined!\n"); }
-                else { richTextBox1.AppendText("Combine fails!\n"); }
+                else { richTextBox1.AppendText("Combine fails!\n"); return false; }
 
 
                 return true;

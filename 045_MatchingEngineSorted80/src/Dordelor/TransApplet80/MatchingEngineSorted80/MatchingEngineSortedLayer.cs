@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 
-using Peldador.TransApplet80.DataStructureNF;
 using Peldador.TransApplet80.Helper80;
 using Peldador.TransApplet80.ImageLibrary80;
 using Peldador.TransApplet80.ImageSignature80;
@@ -456,7 +455,7 @@ namespace Peldador.TransApplet80.MatchingEngineSorted80
                 appendText(e.ToString() + "\n");
                 return false;
             }
-            return true;
+            return done;
         }
 
         public Results_1N match_1To1(ImageSignature80.ImageSignature80 sig, ImageSignature80.ImageSignature80 sig1)

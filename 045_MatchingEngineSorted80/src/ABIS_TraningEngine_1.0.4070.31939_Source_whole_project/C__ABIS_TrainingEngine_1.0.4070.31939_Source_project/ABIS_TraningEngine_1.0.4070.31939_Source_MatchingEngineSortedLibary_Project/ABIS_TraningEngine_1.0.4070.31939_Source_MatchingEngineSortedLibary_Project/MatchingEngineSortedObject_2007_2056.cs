@@ -520,15 +520,14 @@ namespace Peldador.TransApplet80.MatchingEngineSorted80
            bool b = abmf.open(fnb);
            if (b == false) return false;
 
-           int i2 = fnb.LastIndexOf(".");
-           string fnb1 = fnb.Substring(0, i2) + ".htm";
+           string fnb1 = System.IO.Path.ChangeExtension(fnb, ".htm");
            b = abmf1.open(fnb1);
            if (b == false) return false;
 
            abmf1.print("<html>");
            abmf1.print("<body>");
 
-           string fnb2 = fnb.Substring(0, i2) + ".html";
+           string fnb2 = System.IO.Path.ChangeExtension(fnb, ".html");
            b = abmf2.open(fnb2);
            if (b == false) return false;
            abmf2.print("<html>");
