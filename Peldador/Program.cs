@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing.Imaging;
 using System.Linq;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Threading;
+using MainFullImageMatchingPC;
 using System.Windows.Forms;
 using Peldador.TransApplet80.ColorSegment;
 using EntryPoint80 = Peldador.TransApplet80.EntryPoint80.EntryPoint80;
@@ -62,6 +65,14 @@ namespace Peldador
             { "samplesegments", "samplesegments <sample image> <folder>: the areas like the sample in each image of the folder (050)" },
             { "modelsegment", "modelsegment <image>...: model-based segments (connection, histogram, colour, hue) of the images (046)" },
             { "segmentlibrary", "segmentlibrary <model|sample|modelimages|sampleimages> <output> [<sample image>] <image>...: segment signature library or segment images (038)" },
+            { "monitorfull", "monitorfull <frames folder> <alert folder>: the full-image watchdog (041) over the frames" },
+            { "monitorregion", "monitorregion <regions> <alert folder>: the region watchdog (043) over the camera of PELDADOR_CAMERA_DIR; a region is six x,y points in percent, regions separated by ';'" },
+            { "monitorsegment", "monitorsegment <key image> <frames folder> <alert folder>: the key-pattern watch (044) over the frames" },
+            { "take5", "take5 <frames folder> <alert folder>: 044's five snapshots, a second apart, of the frames" },
+            { "retrainmonitor", "retrainmonitor <folder>: 044's retrain on a folder of class subfolders" },
+            { "crop6", "crop6 <image> <x,y>x6 <output>: the image masked to a six-point region in percent (037)" },
+            { "polygonmask", "polygonmask <image> <x,y>x4 <output>: the image masked to a four-point polygon in percent (039)" },
+            { "motioncleanup", "motioncleanup <image>: the clean-up of a motion (red) image and its spread (003)" },
             { "colorsegment", "colorsegment <image>: colour segments of an image (004)" },
             { "histogramsegment", "histogramsegment <image>: segments of an image from its projection histograms (036)" },
             { "isatype", "isatype <image>: dark-frame percentage and processed images of an image (040)" },
@@ -128,6 +139,29 @@ namespace Peldador
                     return segments(new ModelBasedSegments(display, new PictureBox(), script(display)).getModelSegment(args.Skip(1).ToArray()), display);
                 case "segmentlibrary":
                     return segmentLibrary(args, display);
+                case "monitorfull":
+                    if (args.Length != 3 || !Directory.Exists(args[1])) return usage(command);
+                    return monitorFull(args[1], folder(args[2]), display);
+                case "monitorregion":
+                    if (args.Length != 3 || CameraFolder() == null || regions(args[1]) == null) return usage(command);
+                    return monitorRegion(regions(args[1]), args[1].Split(';').Length, folder(args[2]), display);
+                case "monitorsegment":
+                    if (args.Length != 4 || !File.Exists(args[1]) || !Directory.Exists(args[2])) return usage(command);
+                    return monitorSegment(args[1], args[2], folder(args[3]), display);
+                case "take5":
+                    if (args.Length != 3 || !Directory.Exists(args[1])) return usage(command);
+                    return take5(args[1], folder(args[2]), display);
+                case "retrainmonitor":
+                    if (args.Length != 2 || !Directory.Exists(args[1])) return usage(command);
+                    return retrainMonitor(folder(args[1]), display);
+                case "crop6":
+                case "polygonmask":
+                    Point[] p = points(args.Skip(2).Take(args.Length - 3));
+                    if (args.Length < 4 || !File.Exists(args[1]) || p == null || p.Length != (command == "crop6" ? 6 : 4)) return usage(command);
+                    return mask(args[1], p, args[args.Length - 1], display);
+                case "motioncleanup":
+                    if (args.Length != 2 || !File.Exists(args[1])) return usage(command);
+                    return motionCleanUp(args[1], display);
                 case "colorsegment":
                     if (args.Length != 2) return usage(command);
                     return colorSegment(args[1], display);
@@ -401,6 +435,157 @@ namespace Peldador
             DataStructurePostProcessing p = new DataStructurePostProcessing(display);
             string folder = workingFolder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return ok(max ? p.p1Toq1Max(input, output, folder) : p.p1Toq1(input, output, folder));
+        }
+
+        // a folder argument as the monitors concatenate it: with its trailing separator
+        private static string folder(string f)
+        {
+            return Path.GetFullPath(f).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+        }
+
+        private static Point[] points(IEnumerable<string> xy)
+        {
+            try
+            {
+                return xy.Select(s => s.Split(',')).Select(c => new Point(int.Parse(c[0]), int.Parse(c[1]))).ToArray();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        // 1 to 4 regions of six points, "x,y x,y ...;x,y ..."
+        private static Point[,] regions(string s)
+        {
+            string[] r = s.Split(';');
+            Point[,] all = new RegionPoints.Points().getPoints();
+            for (int i = 0; i < r.Length; i++)
+            {
+                Point[] p = points(r[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                if (r.Length > 4 || p == null || p.Length != 6) return null;
+                for (int j = 0; j < 6; j++) all[i, j] = p[j];
+            }
+            return all;
+        }
+
+        private static string CameraFolder()
+        {
+            string s = Environment.GetEnvironmentVariable("PELDADOR_CAMERA_DIR");
+            return string.IsNullOrEmpty(s) || !Directory.Exists(s.Split(Path.PathSeparator)[0]) ? null : s.Split(Path.PathSeparator)[0];
+        }
+
+        private const int STEP = 300;
+
+        // The host window's part for the monitors: start() blocks, so it runs on a worker thread while
+        // each frame goes into the monitor's PictureBox for a step, and each step's log is kept; then
+        // stop(). A camera-fed monitor (no PictureBox, 043) takes one camera image a step and sleeps
+        // before each step: stopped in the sleep after the last but one step ("Insert" ends a step) or
+        // during the last step, it ends with the last image's step (or after 6 s an image).
+        private static void host(Action start, Func<bool> stop, PictureBox frames, string[] files, RichTextBox log, RichTextBox display)
+        {
+            if (frames != null) frames.Image = new Bitmap(files[0]);
+            Thread t = new Thread(() => start());
+            t.Start();
+            string last = "", now = "";
+            for (int i = 0; frames != null ? i < files.Length : !(now.Contains("Step :" + (files.Length - 2)) && now.Contains("Insert") || now.Contains("Step :" + (files.Length - 1))) && i < files.Length * 60; i++)
+            {
+                if (frames != null) lock (frames) frames.Image = new Bitmap(files[i]);
+                Thread.Sleep(frames != null ? STEP : STEP / 3);
+                lock (log) now = log.Text;
+                if (now != last) display.AppendText(last = now);
+            }
+            stop();
+            t.Join();
+            if (log.Text != last) display.AppendText(log.Text);
+        }
+
+        // the light's colour, then getResulet (which may reset it)
+        private static void light(PictureBox p, Func<bool> getResulet, RichTextBox display)
+        {
+            display.AppendText("Warning light: " + p.BackColor.Name + "\n");
+            display.AppendText("getResulet: " + getResulet() + "\n");
+        }
+
+        private static int monitorFull(string frames, string alert, RichTextBox display)
+        {
+            RichTextBox log = new RichTextBox();
+            MainFullImageMatching.MainFullImageMatching m = new MainFullImageMatching.MainFullImageMatching(new Panel(), alert,
+                alert + "samples/", alert + "frames/", alert + "data/", alert + "output.txt", new Point(), log, new PictureBox(), 2, 3, 2, 84);
+            m.captureTimeInterval = STEP;
+            host(() => m.start(), m.stop, m.pictureBox1, images(frames), log, display);
+            light(m.pictureBoxWarningLight, m.getResulet, display);
+            return 0;
+        }
+
+        private static int monitorRegion(Point[,] regions, int n, string alert, RichTextBox display)
+        {
+            RichTextBox log = new RichTextBox();
+            MainRegionImageMatching.MainRegionImageMatching m = new MainRegionImageMatching.MainRegionImageMatching(new Panel(), alert,
+                alert + "samples/", alert + "frames/", alert + "data/", alert + "output.txt", new Point(), log, 2, 3, 2, 84);
+            m.points.setPoint(regions);
+            m.points.AreaNumber = m.points.thisNumRegion = n;
+            m.playHandle = 1;
+            m.dahua2_hikong1 = 1;
+            m.captureTimeInterval = STEP;
+            host(() => m.start(), m.stop, null, images(CameraFolder()), log, display);
+            light(m.pictureBoxWarningLight, m.getResulet, display);
+            return 0;
+        }
+
+        private static int monitorSegment(string key, string frames, string alert, RichTextBox display)
+        {
+            RichTextBox log = new RichTextBox();
+            MainSegmentImageMatchingPC m = segmentMonitor(alert, log);
+            m.inputKeyImage = new Bitmap(key);
+            m.captureTimeInterval = STEP;
+            host(() => m.start(), m.stop, m.pictureBox1, images(frames), log, display);
+            light(m.pictureBoxWarningLight, m.getResulet, display);
+            return 0;
+        }
+
+        private static MainSegmentImageMatchingPC segmentMonitor(string alert, RichTextBox log)
+        {
+            return new MainSegmentImageMatchingPC(new Panel(), alert, alert + "samples/", alert + "frames/", alert + "data/",
+                alert + "output.txt", new Point(), log, new PictureBox(), 2, 3, 2, 84);
+        }
+
+        private static int take5(string frames, string alert, RichTextBox display)
+        {
+            RichTextBox log = new RichTextBox();
+            MainSegmentImageMatchingPC m = segmentMonitor(alert, log);
+            string[] files = images(frames);
+            host(() => m.take5Pictures(), () => true, m.pictureBox1, Enumerable.Range(0, 20).Select(i => files[i % files.Length]).ToArray(), log, display);
+            foreach (string f in Directory.GetFiles(alert, "Alert_*.jpg").OrderBy(f => f)) display.AppendText(Path.GetFileName(f) + "\n");
+            return 0;
+        }
+
+        // 044 keeps the monitor's own folders beside the retrain folder, which must hold only classes
+        private static int retrainMonitor(string retrainDir, RichTextBox display)
+        {
+            string work = folder(retrainDir.TrimEnd(Path.DirectorySeparatorChar) + ".monitor");
+            return ok(segmentMonitor(work, display).retrain(retrainDir));
+        }
+
+        private static int mask(string image, Point[] p, string output, RichTextBox display)
+        {
+            Bitmap b = new Bitmap(new Bitmap(image));
+            Bitmap m = p.Length == 6 ? new ImageCroppingSixPoints.ImageCroppingSixPoints().getFastImage_6PInside(b, p[0], p[1], p[2], p[3], p[4], p[5])
+                : new InsidePolygon.InsidePolygon().getFastImage_4PInside(b, p[0], p[1], p[2], p[3]);
+            if (m == null) return 1;
+            m.Save(output, ImageFormat.Png);
+            display.AppendText(output + ": " + m.Width + " x " + m.Height + "\n");
+            return 0;
+        }
+
+        private static int motionCleanUp(string image, RichTextBox display)
+        {
+            CleanUpMotionDetection.CleanUpMotionDetection c = new CleanUpMotionDetection.CleanUpMotionDetection(display);
+            c.red = new Bitmap(image);
+            if (!c.start()) return 1;
+            display.AppendText("X spread = " + c.getXPercent() + " %, Y spread = " + c.getYPercent() + " %, white pixels = "
+                + c.CalculateWhitePixels(c.red) + " of " + c.red.Width * c.red.Height + "\n");
+            return 0;
         }
 
         private static int colorSegment(string image, RichTextBox display)

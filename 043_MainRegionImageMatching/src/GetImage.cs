@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Peldador.PanelToImage;
 
 using System.Drawing;
 using System.Runtime.InteropServices;

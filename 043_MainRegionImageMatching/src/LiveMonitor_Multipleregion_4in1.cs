@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using Peldador.PanelToImage;
 using Peldador.TransApplet80.ImagePreProcessing80;
 using HiKongImageCapture;
 using DorriRia;
@@ -360,7 +359,7 @@ namespace MainRegionImageMatching
         {
             hks.setPlayHandle(PlayHandle);
 
-            bool r0 = hks.CaptureSmallPicture(f.CalvoDorUserID, f.CalvoDorChannelNumber, s);
+            bool r0 = hks.CaptureSmallPicture(f.YingLiuUserID, f.YingLiuChannelNumber, s);
             if (r0 == false) return null;
 
             System.Threading.Thread.Sleep(25);
@@ -430,7 +429,7 @@ namespace MainRegionImageMatching
 
         private string getCurrentString()
         {
-            string tmpDir = ".\\temp\\" + getNewRoomNumber(f.roomNumber) +"\\";
+            string tmpDir = Path.Combine(".", "temp", getNewRoomNumber(f.roomNumber)) + Path.DirectorySeparatorChar;
             if (!Directory.Exists(tmpDir))
             {
                 Directory.CreateDirectory(tmpDir);

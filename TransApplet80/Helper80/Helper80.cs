@@ -6,7 +6,8 @@ using System.Windows.Forms;
 namespace Peldador.TransApplet80.Helper80
 {
     // Log sink over a RichTextBox, and the file-name helpers of 010's ImagePacket70.
-    // Callers run on worker threads too, so a box with a handle is written through Invoke.
+    // Callers run on worker threads too, so a box with a handle is written through Invoke, and a
+    // hidden box under a lock on it (a reader takes the same lock).
     public class Helper80
     {
         private RichTextBox display;
@@ -49,8 +50,11 @@ namespace Peldador.TransApplet80.Helper80
                 display.Invoke(new Action<string, bool>(write), s, replace);
                 return;
             }
-            if (replace) display.Text = s;
-            else display.AppendText(s);
+            lock (display)
+            {
+                if (replace) display.Text = s;
+                else display.AppendText(s);
+            }
         }
 
         // directory with its trailing separator, "" if the file does not exist

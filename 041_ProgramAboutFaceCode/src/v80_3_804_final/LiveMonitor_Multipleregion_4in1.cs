@@ -14,7 +14,6 @@ using Peldador.TransApplet80.NeuralFilter80;
 using Peldador.TransApplet80.ImageSignatureFilter80;
 using Peldador.TransApplet80.ImageProcessing80;
 using Peldador.TransApplet80.ImagePreProcessing80;
-using Peldador.TransApplet80.RegionPoints;
 using Peldador.TransApplet80.Results_1N80;
 
 using CleanUpMotionDetection;
@@ -248,7 +247,7 @@ namespace MainFullImageMatching
 				found = videoLiveMatching2(iStep, 0);
 				if (found == false)
 				{
-					soundPostProcessing("temp", j);
+					soundPostProcessing(f.imageOutputFolder + ((iStep - 1) % 20) + ".jpg", j);
 						
 				}
 				
@@ -328,14 +327,14 @@ namespace MainFullImageMatching
 			{
 				hks.setPlayHandle(PlayHandle);
 
-				bool bHKCap = hks.CaptureSmallPicture(f.CalvoDorUserID, f.CalvoDorChannelNumber,
+				bool bHKCap = hks.CaptureSmallPicture(f.YingLiuUserID, f.YingLiuChannelNumber,
 					s);
 	
 				if (!bHKCap)
 				{
 					f.h80.appendLine("Hikong Small Image handle = " + 
-						f.CalvoDorUserID + "  " +
-						 f.CalvoDorChannelNumber + "  " + 
+						f.YingLiuUserID + "  " +
+						 f.YingLiuChannelNumber + "  " + 
 						s);
 		
 					return null;
@@ -430,7 +429,7 @@ namespace MainFullImageMatching
 		
 		private string getCurrentString()
 		{
-			string outputDir = ".\\temp\\" + getNewRoomNumber(f.roomNumber) + "\\";
+			string outputDir = Path.Combine(".", "temp", getNewRoomNumber(f.roomNumber)) + Path.DirectorySeparatorChar;
 			
 			string tempName;
 			string temp1;
@@ -497,7 +496,7 @@ namespace MainFullImageMatching
                bool sav = true;
 		       string outputBestImageDir = f.imageOutputFolder;
                string file = "" + step%20;
-               string filename = file + ".jpg";
+               string filename = outputBestImageDir + file + ".jpg";
                
 			   f.h80.appendText(step + ". Save to : " + filename + "\n");
 

@@ -10,16 +10,12 @@ using Peldador.TransApplet80.ImagePreProcessing80;
 using Peldador.TransApplet80.ImageProcessing80;
 using System.Windows.Forms;
 using System.Drawing;
-using Peldador.TransApplet80.TransAppletParameters80;
 using System.IO;
 using CleanUpMotionDetection;
 using System.Drawing.Imaging;
 using Peldador.TransApplet80.EntryPoint80;
 using Peldador.TransApplet80.IsATypeImage;
 using Peldador.TransApplet80.NeuralFilter80;
-using AutoRetrain;
-using Peldador.TransApplet80.ImageSignatureFilterSymmetry80;
-using HarrPatternRecognition;
 using System.Drawing.Drawing2D;
 using RegionPoints;
 using HiKongImageCapture;
@@ -245,9 +241,9 @@ namespace MainFullImageMatchingPC
             lock (this)
             {
                 f.h80.appendText("Copy\n\t" + thefile + "\nto\n\t"
-                    + f.alertDir + "\\"
+                    + f.alertDir + Path.DirectorySeparatorChar
                             + getAlertName(step) + "\n");
-                File.Copy(thefile, f.alertDir + "\\"
+                File.Copy(thefile, f.alertDir + Path.DirectorySeparatorChar
                             + getAlertName(step), true);
             }
 
@@ -264,7 +260,7 @@ namespace MainFullImageMatchingPC
             lock (f.pictureBox1)
             {
                 
-                f.pictureBox1.Image.Save(f.alertDir + "\\"
+                f.pictureBox1.Image.Save(f.alertDir + Path.DirectorySeparatorChar
                             + getAlertName(step), System.Drawing.Imaging.ImageFormat.Jpeg);
 
             }
@@ -290,7 +286,7 @@ namespace MainFullImageMatchingPC
                 lock (f.pictureBox1)
                 {
 
-                    f.pictureBox1.Image.Save(f.alertDir + "\\"
+                    f.pictureBox1.Image.Save(f.alertDir + Path.DirectorySeparatorChar
                                 + getAlertName(i), System.Drawing.Imaging.ImageFormat.Jpeg);
 
                 }
@@ -342,11 +338,11 @@ namespace MainFullImageMatchingPC
                 lock (hks)
                 {
                     hks.setPlayHandle(PlayHandle);
-                    bool b = hks.CaptureSmallPicture(f.CalvoDorUserID, f.CalvoDorChannelNumber, s);
+                    bool b = hks.CaptureSmallPicture(f.YingLiuUserID, f.YingLiuChannelNumber, s);
                     if (!b)
                     {
-                        f.h80.appendLine("Hikong Small Image handle = " + f.CalvoDorUserID + "  "
-                                        + f.CalvoDorChannelNumber + "  " + s);
+                        f.h80.appendLine("Hikong Small Image handle = " + f.YingLiuUserID + "  "
+                                        + f.YingLiuChannelNumber + "  " + s);
                         return null;
                     }
                 }
@@ -433,7 +429,7 @@ namespace MainFullImageMatchingPC
         {
             String newRoom = getNewRoomNumber(f.roomNumber);
 
-            String dir = ".\\temp\\" + newRoom + "\\";
+            String dir = Path.Combine(".", "temp", newRoom) + Path.DirectorySeparatorChar;
             if (!Directory.Exists(dir))
             {
                 Directory.CreateDirectory(dir);

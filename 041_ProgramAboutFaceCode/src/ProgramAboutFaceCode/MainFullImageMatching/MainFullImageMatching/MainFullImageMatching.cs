@@ -161,7 +161,6 @@ namespace MainFullImageMatching
             try
             {
                 script = new EntryPoint80(r);
-                lm_mr_4in1.setPictureBoxBackground(Color.Transparent, pictureBoxWarningLight);
                 getSignature = new GetSignature(this);
                 getMatch = new GetMatch(this);
                 script.setSignatureType(1);
@@ -173,6 +172,7 @@ namespace MainFullImageMatching
                 pictureBoxWarningLight.BackColor = Color.Green;
                 timer6.Interval = 1000;
                 lm_mr_4in1 = new LiveMonitor_Multipleregion_4in1(this);
+                lm_mr_4in1.setPictureBoxBackground(Color.Transparent, pictureBoxWarningLight);
             }
             catch (Exception e)
             {

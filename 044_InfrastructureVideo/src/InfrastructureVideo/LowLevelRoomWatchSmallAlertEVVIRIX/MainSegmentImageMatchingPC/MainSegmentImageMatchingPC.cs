@@ -262,7 +262,7 @@ namespace MainFullImageMatchingPC
                     return false;
                 }
                 string signatureFile = f.dataDir + "a1.txt";
-                exist = File.Exists(signatureFile);
+                exist = Directory.Exists(f.dataDir);
                 if (!exist)
                 {
                     f.h80.appendText("Create File, "+signatureFile+" Fails!\n");

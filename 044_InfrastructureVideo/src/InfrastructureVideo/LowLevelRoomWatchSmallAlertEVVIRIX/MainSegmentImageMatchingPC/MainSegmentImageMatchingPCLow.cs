@@ -156,9 +156,9 @@ namespace MainFullImageMatchingPC
         {
             String fileName;
             FileInfo f;
-            bool exist = Directory.Exists(Application.StartupPath+"\\temp\\");
+            bool exist = Directory.Exists(Path.Combine(Application.StartupPath, "temp"));
             if (!exist) return;
-            string[] fileEntries = Directory.GetFiles(Application.StartupPath + "\\temp\\");
+            string[] fileEntries = Directory.GetFiles(Path.Combine(Application.StartupPath, "temp"));
             foreach (string fileName1 in fileEntries)
             {
                 fileName = fileName1; 
