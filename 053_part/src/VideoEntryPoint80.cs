@@ -170,7 +170,7 @@ namespace Peldador.TransApplet80.VideoEntryPoint80
                 if (filterUn == null)
                     return false;
 
-                filterUn.createFingerprintLibrary(imageAbsoultePath, a1_txt);
+                return filterUn.createFingerprintLibrary(imageAbsoultePath, a1_txt);
             }
             catch (Exception e)
             {
@@ -199,7 +199,7 @@ namespace Peldador.TransApplet80.VideoEntryPoint80
                 if (filterUn == null)
                     return false;
 
-                filterUn.createFingerprintLibraryFFMpeg(imageAbsoultePath, a1_txt);
+                return filterUn.createFingerprintLibraryFFMpeg(imageAbsoultePath, a1_txt);
             }
             catch (Exception e)
             {
@@ -217,7 +217,7 @@ namespace Peldador.TransApplet80.VideoEntryPoint80
         {
             try
             {
-                filterUn.loadLibrary(libFile);
+                return filterUn.loadLibrary(libFile);
             }
             catch (Exception e)
             {

@@ -386,7 +386,7 @@ namespace Peldador.TransApplet80.VideoFingerPrintList
 
                     for (int i = 0; i <= offset_number; i++)
                     {
-                      
+                        if (data[pageNumber][i].getSignatureAttributes(0) == -10000) continue; // deleted
                         outputStr = data[pageNumber][i].toString() + '\r' + '\n';
                         tmpLine.Append(outputStr);
                     }
@@ -406,7 +406,7 @@ namespace Peldador.TransApplet80.VideoFingerPrintList
 
                     for (int i = 0; i < Max_frame; i++)
                     {
-                        if (data[pageNumber][i].getSignatureAttributes(0) > 0)
+                        if (data[pageNumber][i].getSignatureAttributes(0) != -10000)
                         {
                             outputStr = data[pageNumber][i].toString() + '\r' + '\n';
                             tmpLine.Append(outputStr);

@@ -11,7 +11,7 @@ namespace TransApplet80.Tests
 {
     public class VideoInputTests
     {
-        private static void ffmpeg(string arguments)
+        internal static void ffmpeg(string arguments)
         {
             ProcessStartInfo si = new ProcessStartInfo("ffmpeg", "-v error -nostdin -y " + arguments);
             si.UseShellExecute = false;

@@ -128,7 +128,9 @@ namespace Peldador.TransApplet80.VideoMatchingEngine80 {
 				return null;
 			}
 
-			int trackScore = ss.getTrackScoreType0(iMatch, referenceArray, unknownArray, Parameter.streamTolerance, fUnkown.M);
+			// scored with the roles arrayMatching gave them: iMatch is a position in the longer array
+			bool unknownShorter = unknownArray.Length < referenceArray.Length;
+			int trackScore = ss.getTrackScoreType0(iMatch, unknownShorter ? referenceArray : unknownArray, unknownShorter ? unknownArray : referenceArray, Parameter.streamTolerance, fUnkown.M);
 			if (canPrint) {		
 				h80.appendLine ( "Current score = " + trackScore + "!\n");
 			}
@@ -206,7 +208,9 @@ namespace Peldador.TransApplet80.VideoMatchingEngine80 {
 				return null;
 			}
 
-			int trackScore = ss.getTrackScoreType0(iMatch, referenceArray, unknownArray, Parameter.streamTolerance, fUnkown.M);
+			// scored with the roles arrayMatching gave them: iMatch is a position in the longer array
+			bool unknownShorter = unknownArray.Length < referenceArray.Length;
+			int trackScore = ss.getTrackScoreType0(iMatch, unknownShorter ? referenceArray : unknownArray, unknownShorter ? unknownArray : referenceArray, Parameter.streamTolerance, fUnkown.M);
 			if (canPrint) {		
 				h80.appendLine ( "Current score = " + trackScore + "!\n");
 			}
@@ -236,12 +240,12 @@ namespace Peldador.TransApplet80.VideoMatchingEngine80 {
 			vRlt.addCurrentIntervalInMilliSeconds("" + fReference.currentIntervalInMilliSeconds);
 
 			vRlt.addVideoStartInFrameNumber("" + iMatch);
-			vRlt.addVideoMatchedLengthInFrameNumber("" + (int)fUnkown.videoLengthInSeconds*1000/fReference.currentIntervalInMilliSeconds);
+			vRlt.addVideoMatchedLengthInFrameNumber("" + (int)(fUnkown.videoLengthInSeconds*1000/fReference.currentIntervalInMilliSeconds));
 
 			// special case when the unknown video is shorter than the reference video
 			if (fUnkown.videoLengthInSeconds < fReference.videoLengthInSeconds) {
 				vRlt.addVideoStartInFrameNumber("" + 0);
-				vRlt.addVideoMatchedLengthInFrameNumber("" + (int)fReference.videoLengthInSeconds*1000/fReference.currentIntervalInMilliSeconds);
+				vRlt.addVideoMatchedLengthInFrameNumber("" + (int)(fReference.videoLengthInSeconds*1000/fReference.currentIntervalInMilliSeconds));
 			}
 
 			vRlt.addkey0("Key0");

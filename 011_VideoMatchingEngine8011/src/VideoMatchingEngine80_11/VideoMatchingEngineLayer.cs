@@ -99,7 +99,7 @@ namespace Peldador.TransApplet80.VideoMatchingEngine80
                     {
                         a.h80.appendLine("" + vr1.getVideoStartInFrameNumber(0) + " " + vr1.getVideoMatchedLengthInFrameNumber(0) + " " + temp + "\n");
                     }
-                    index = temp;
+                    index = temp > index ? temp : index + 1; // a hit of length 0 would not move on
                 }
                 else
                 {

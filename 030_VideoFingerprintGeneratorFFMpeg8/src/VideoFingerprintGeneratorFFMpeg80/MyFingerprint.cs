@@ -14,7 +14,7 @@ namespace Peldador.TransApplet80.VideoFingerprintGeneratorFFMpeg80
         // Video frame capture
         internal Peldador.TransApplet80.FlvInputB80.FlvInputB80 videoKey;
 
-        internal string softwareDir = Application.StartupPath + '\\';
+        internal string softwareDir = Application.StartupPath + System.IO.Path.DirectorySeparatorChar;
         internal string dataDir = Application.StartupPath + "\\data\\";
 
         internal VideoFingerPrint80 myFingerprint = null;
@@ -38,7 +38,7 @@ namespace Peldador.TransApplet80.VideoFingerprintGeneratorFFMpeg80
             {
                 videoKey = null;
                 videoKey = new Peldador.TransApplet80.FlvInputB80.FlvInputB80(sFileName,f.a.display);
-                videoKey.setVideoToImagesDir(softwareDir + "temp\\");
+                videoKey.setVideoToImagesDir(softwareDir + "temp" + System.IO.Path.DirectorySeparatorChar);
             }
             catch (Exception ex)
             {

@@ -86,7 +86,7 @@ namespace Peldador.TransApplet80.StringToFingerPrint80
                 n1 = s.IndexOf("\t");
                 s_begin = s.Substring(n0, n1 - n0);
                 s = s.Substring(n1 + 1);
-                x.videoLengthInSeconds = float.Parse(s_begin);
+                x.videoLengthInSeconds = float.Parse(s_begin, System.Globalization.CultureInfo.InvariantCulture);
 
                 n1 = s.IndexOf("\t");
                 s_begin = s.Substring(n0, n1 - n0);

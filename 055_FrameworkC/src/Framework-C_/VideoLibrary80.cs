@@ -6,8 +6,6 @@ using Peldador.TransApplet80.VideoFingerPrintList;
 using Peldador.TransApplet80.VideoFingerPrint;
 
 using System.Drawing.Imaging;
-using Peldador.TransApplet80.VideoLibraryLoad80;
-using Peldador.TransApplet80.VideoLibrarybackup80;
 
 namespace Peldador.TransApplet80.VideoLibrary80
 {
@@ -41,7 +39,7 @@ namespace Peldador.TransApplet80.VideoLibrary80
 		internal int N2;
 		
 		// software directory
-		internal System.String softwareDir = System.Windows.Forms.Application.StartupPath + '\\';
+		internal System.String softwareDir = System.Windows.Forms.Application.StartupPath + System.IO.Path.DirectorySeparatorChar;
 		
 		internal VideoFingerPrint.VideoFingerPrint80 x;
 		internal bool isVersion2007 = true;
@@ -731,7 +729,7 @@ namespace Peldador.TransApplet80.VideoLibrary80
 				return 0;
 			}
 			
-			return imgLibLoad.getLibrary().getN();
+			return (int)imgLibLoad.getLibrary().getN();
 		}
 		
 		public int getNumberOfSiguturesUsed()
@@ -741,7 +739,7 @@ namespace Peldador.TransApplet80.VideoLibrary80
 				return 0;
 			}
 			
-			return imgLibLoad.getLibrary().getNUsed();
+			return (int)imgLibLoad.getLibrary().getNUsed();
 		}
 
 		public bool printLibrary()

@@ -35,8 +35,8 @@ namespace Peldador.TransApplet80.VideoFingerprintFilter80
             this.ip70 = ip70_1;
             this.rd70 = rd70_1;
             finGen = new Peldador.TransApplet80.VideoFingerprintGenerator80.VideoFingerprintGenerator80(display1, pictureBox1, imgpk1, imgpp1, ip70_1, rd70_1);
-            imgSigLayer = new VideoFingerprintFilterLayer(this);
             h80 = new Peldador.TransApplet80.Helper80.Helper80(display);
+            imgSigLayer = new VideoFingerprintFilterLayer(this);
         }
         /// <summary>
         /// Get video fingerprint

@@ -12,7 +12,7 @@ namespace Peldador.TransApplet80.VideoFingerprintFilter80
                 if (videoPath == null) return false;
                 bool tmb = saveSignature_1_N(videoPath);
                 if (!tmb) return false;
-                save(fileName, localListLength);
+                if (!save(fileName, localListLength)) return false;
                 appendText("Save fingerprints to file : " + fileName + "\n");
                 return true;
             }

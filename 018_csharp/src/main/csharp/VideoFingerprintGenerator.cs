@@ -20,7 +20,7 @@ namespace Peldador.TransApplet80.VideoFingerprintGenerator80 {
     internal VideoFingerprintGeneratorLayerData(VideoFingerprintGenerator80 a1) {
       a = a1;
       videoKey = new Peldador.TransApplet80.VideoInput80.VideoInput80();
-      videoKey.setVideoToImagesDir(a.softwareDir + "temp\\");
+      videoKey.setVideoToImagesDir(a.softwareDir + "temp" + System.IO.Path.DirectorySeparatorChar);
     }
 
     internal void appendText(string s) {
@@ -142,7 +142,7 @@ namespace Peldador.TransApplet80.VideoFingerprintGenerator80 {
     internal Peldador.TransApplet80.VideoSignatureFilter80.VideoSignatureFilter80 sigGen;
     private VideoFingerprintGeneratorLayer imgSigLayer;
     internal Peldador.TransApplet80.Helper80.Helper80 h80;
-    internal string softwareDir = System.Windows.Forms.Application.StartupPath + '\\';
+    internal string softwareDir = System.Windows.Forms.Application.StartupPath + System.IO.Path.DirectorySeparatorChar;
 
     public VideoFingerprintGenerator80(System.Windows.Forms.RichTextBox display1, System.Windows.Forms.PictureBox pictureBox11, Peldador.TransApplet80.ImagePacket80.ImagePacket80 imgpk1, Peldador.TransApplet80.ImagePreProcessing80.ImagePreProcessing80 imgpp1, Peldador.TransApplet80.ImageProcessing80.ImageProcessing80 ip70_1, Peldador.TransApplet80.ReductionFilter80.ReductionFilter80 rd70_1) {
       display = display1;
@@ -234,7 +234,7 @@ private delegate void setPictureDelegate(System.Drawing.Bitmap bTmp);
         }
         float start_time = f.videoKey.getSeconds_Start();
         float steps_in_seconds = steps_in_milisecond / 1000F;
-        float end_time = f.videoKey.getSeconds_End();
+        float end_time = f.videoKey.getNumberOfSeconds();
         int length_key = (int)(f.videoKey.getNumberOfSeconds() / steps_in_seconds) + 1;
         f.appendText("N, M: " + length_key + " " + (f.a.sigGen.getSignatureFilterSize()) + "!\n");
         myFingerprint.init(length_key, f.a.sigGen.getSignatureFilterSize());

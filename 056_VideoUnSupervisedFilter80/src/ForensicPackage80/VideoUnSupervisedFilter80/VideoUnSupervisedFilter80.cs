@@ -117,9 +117,7 @@ namespace Peldador.TransApplet80.VideoUnSupervisedFilter80
                                 {
                                         return false;
                                 }
-                                vFinFilterRefExternal.getVideoLibrary(imageAbsoultePath, a1_txt);
-
-                                return true;
+                                return vFinFilterRefExternal.getVideoLibrary(imageAbsoultePath, a1_txt);
                         }
                         catch (Exception e)
                         {
@@ -143,9 +141,7 @@ namespace Peldador.TransApplet80.VideoUnSupervisedFilter80
                                 {
                                         return false;
                                 }
-                                vFinFilterRefExternalFFMpeg.getVideoLibrary(imageAbsoultePath, a1_txt);
-
-                                return true;
+                                return vFinFilterRefExternalFFMpeg.getVideoLibrary(imageAbsoultePath, a1_txt);
                         }
                         catch (Exception e)
                         {
