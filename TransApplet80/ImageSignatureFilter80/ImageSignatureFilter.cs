@@ -6,7 +6,7 @@ namespace Peldador.TransApplet80.ImageSignatureFilter80
 {
     // The image signature generator, built as 006 builds a frame signature: pre-processing to grey,
     // image processing with the filters set on the ImageProcessing80, reduction, then the attributes:
-    // 0 the number of "on" cells (0..10000), 1..100 VideoAttributor80's block percentages.
+    // 0 the number of "on" cells (0..10000), 1..100 VideoAttributor80's block percentages, each block widened by half a block.
     public class ImageSignatureFilter
     {
         internal const int M = 101;
@@ -26,7 +26,7 @@ namespace Peldador.TransApplet80.ImageSignatureFilter80
             imgpp = imgpp1;
             ip70 = ip70_1;
             rd70 = rd70_1;
-            attributes = new VideoAttributor80.VideoAttributor80(display, imgpk);
+            attributes = new VideoAttributor80.VideoAttributor80(display, imgpk) { spread = 1 };
         }
 
         public ImageSignature80.ImageSignature80 getSignature(Bitmap b)
