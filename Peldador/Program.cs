@@ -30,6 +30,8 @@ using Peldador.TransApplet80.SignatureGenerator80;
 using Peldador.TransApplet80.SortinEngine80;
 using Peldador.TransApplet80.TrainingPostProcessing;
 using Peldador.TransApplet80.UnsupervisedFilter80;
+using Peldador.TransApplet80.Utility80;
+using Dos70 = Peldador.TransApplet80.Dos80.Dos70;
 using SortedEngine = Peldador.TransApplet80.MatchingEngineSorted80.MatchingEngine;
 
 namespace Peldador
@@ -67,6 +69,9 @@ namespace Peldador
             { "isatype", "isatype <image>: dark-frame percentage and processed images of an image (040)" },
             { "video2images", "video2images <video> <folder>: writes a JPEG a second of the video into the folder (033)" },
             { "videoframes", "videoframes <video>: reads the video a second at a time and prints each frame's size (013)" },
+            { "dos", "dos <parameter set number>: runs that parameter set of the batch file batch80.txt in the working folder (021)" },
+            { "checkmatch", "checkmatch <image folder> <match.txt>: steps through the image pairs of match.txt (020)" },
+            { "threshold", "threshold <output file> <answer file>: the thresholds a matcher's N:M output gives against the answer file (020)" },
         };
 
         private static readonly string[] imageExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif" };
@@ -165,6 +170,16 @@ namespace Peldador
                 case "videoframes":
                     if (args.Length != 2) return usage(command);
                     return ok(videoframes(args[1], display));
+                case "dos":
+                    int set;
+                    if (args.Length != 2 || !int.TryParse(args[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out set)) return usage(command);
+                    return ok(new Dos70(display).ImageFinderForDos(set));
+                case "checkmatch":
+                    if (args.Length != 3 || !File.Exists(args[2])) return usage(command);
+                    return checkMatch(args[1], args[2], display);
+                case "threshold":
+                    if (args.Length != 3) return usage(command);
+                    return ok(new CheckMatch(display, null, null, ".", args[2]).getThreshold(args[1], args[2]));
                 default:
                     Console.Error.WriteLine("unknown command: " + command + " (help lists the commands)");
                     return 2;
@@ -481,6 +496,15 @@ namespace Peldador
             }
             input.free();
             return true;
+        }
+
+        // 020's pair check into hidden boxes, without the pause between pairs that no one watches
+        private static int checkMatch(string folder, string matchFile, RichTextBox display)
+        {
+            CheckMatch c = new CheckMatch(display, new PictureBox(), new PictureBox(), folder, matchFile);
+            if (!c.getStatus()) return 1;
+            c.DelayTime = 0;
+            return ok(c.matchDotTextCheck());
         }
 
         private static int ok(bool b)

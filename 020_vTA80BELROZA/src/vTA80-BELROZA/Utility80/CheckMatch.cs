@@ -25,9 +25,9 @@ namespace Peldador.TransApplet80.Utility80
             p1 = p1a;
             p2 = p2a;
             path = path1;
-            if(!path.EndsWith("\\"))
+            if(!path.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
             {
-                path += "\\";
+                path += System.IO.Path.DirectorySeparatorChar;
             }
             matchDotTextFile = fileName1;
         } // end of constructor

@@ -117,7 +117,7 @@ namespace Peldador.TransApplet80.Utility80
                         cTemp[i++] = sbFile[ii];
                     else
                     {
-                        lines[j] = new String(cTemp,0,i-1);
+                        lines[j] = new String(cTemp,0,i>0 && cTemp[i-1]=='\r' ? i-1 : i);
                         j ++;
                         i = 0;
                     } // else 
@@ -669,8 +669,8 @@ namespace Peldador.TransApplet80.Utility80
         {
             for(int i=0; i<matchListIndex; i++)
             {
-                if(matchedList[i,0].Equals(s1) && 
-                    matchedList[i,1].Equals(s2))
+                if(matchedList[i,0].Equals(s1, StringComparison.OrdinalIgnoreCase) && 
+                    matchedList[i,1].Equals(s2, StringComparison.OrdinalIgnoreCase))
                     return true;
             }
             return false;
@@ -718,7 +718,7 @@ namespace Peldador.TransApplet80.Utility80
 
         private string getFileName(string currentFullName)
         {
-            int i = currentFullName.LastIndexOf("\\");
+            int i = currentFullName.LastIndexOfAny(new char[] { '\\', '/' });
             string sReturn = currentFullName.Substring(i+1);
             return sReturn;
         }
