@@ -84,7 +84,7 @@ namespace Peldador.TransApplet80.Batch80
                 msg.appendText("No parameter set " + i + " in " + filePath + "\n");
                 return false;
             }
-            set = complete(sets[i]);
+            set = sets[i];
             msg.appendText("Parameter set " + i + " of " + filePath + ":\n" + toString(set));
             return true;
         }
@@ -155,7 +155,7 @@ namespace Peldador.TransApplet80.Batch80
             }
         }
 
-        // the sets of the batch file; null when it cannot be read or a line is neither "[number]" nor
+        // the sets of the batch file, each with the defaults of the names it leaves out; null when it cannot be read or a line is neither "[number]" nor
         // a known name=value (a missing file is an empty one unless it must exist)
         private SortedDictionary<int, Dictionary<string, string>> read(bool mustExist)
         {
@@ -175,7 +175,7 @@ namespace Peldador.TransApplet80.Batch80
                 if (line.Length == 0) continue;
                 if (line.StartsWith("[") && line.EndsWith("]")
                     && int.TryParse(line.Substring(1, line.Length - 2), NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
-                    sets[i] = current = new Dictionary<string, string>();
+                    sets[i] = current = complete(new Dictionary<string, string>());
                 else if (current != null && eq > 0 && names.Contains(line.Substring(0, eq).Trim()))
                     current[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
                 else

@@ -670,7 +670,7 @@ namespace Peldador.TransApplet80.Utility80
             for(int i=0; i<matchListIndex; i++)
             {
                 if(matchedList[i,0].Equals(s1, StringComparison.OrdinalIgnoreCase) && 
-                    matchedList[i,1].Equals(s2, StringComparison.OrdinalIgnoreCase))
+                    matchedList[i,1].Equals(s2))
                     return true;
             }
             return false;
