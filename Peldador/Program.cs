@@ -34,6 +34,8 @@ using Peldador.TransApplet80.SignatureGenerator80;
 using Peldador.TransApplet80.SortinEngine80;
 using Peldador.TransApplet80.TrainingPostProcessing;
 using Peldador.TransApplet80.UnsupervisedFilter80;
+using Peldador.TransApplet80.Utility80;
+using Dos70 = Peldador.TransApplet80.Dos80.Dos70;
 using SortedEngine = Peldador.TransApplet80.MatchingEngineSorted80.MatchingEngine;
 using Peldador.TransApplet80.VideoFingerPrint;
 using Peldador.TransApplet80.VideoGUI;
@@ -98,6 +100,9 @@ namespace Peldador
             { "videomatchnm", "videomatchnm <keys.txt> <library.txt> <output>: N:M video match of two fingerprint libraries, written to output" },
             { "videomatchnmmulti", "videomatchnmmulti <keys.txt> <library.txt> <output>: N:M, every place" },
             { "videobrowse", "videobrowse <folder> [library.txt]: the folder's videos (028) browsed first, next, previous (029); with a library, the 1:N results of the first video browsed too" },
+            { "dos", "dos <parameter set number>: runs that parameter set of the batch file batch80.txt in the working folder (021)" },
+            { "checkmatch", "checkmatch <image folder> <match.txt>: steps through the image pairs of match.txt (020)" },
+            { "threshold", "threshold <output file> <answer file>: the thresholds a matcher's N:M output gives against the answer file (020)" },
         };
 
         private static readonly string[] imageExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif" };
@@ -251,6 +256,16 @@ namespace Peldador
                 case "videobrowse":
                     if (args.Length != 2 && args.Length != 3) return usage(command);
                     return videoBrowse(args[1], args.Length == 3 ? args[2] : null, display);
+                case "dos":
+                    int set;
+                    if (args.Length != 2 || !int.TryParse(args[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out set)) return usage(command);
+                    return ok(new Dos70(display).ImageFinderForDos(set));
+                case "checkmatch":
+                    if (args.Length != 3 || !File.Exists(args[2])) return usage(command);
+                    return checkMatch(args[1], args[2], display);
+                case "threshold":
+                    if (args.Length != 3) return usage(command);
+                    return ok(new CheckMatch(display, null, null, ".", args[2]).getThreshold(args[1], args[2]));
                 default:
                     Console.Error.WriteLine("unknown command: " + command + " (help lists the commands)");
                     return 2;
@@ -855,6 +870,15 @@ namespace Peldador
             }
             display.Text = text.ToString();
             return ok(done);
+        }
+
+        // 020's pair check into hidden boxes, without the pause between pairs that no one watches
+        private static int checkMatch(string folder, string matchFile, RichTextBox display)
+        {
+            CheckMatch c = new CheckMatch(display, new PictureBox(), new PictureBox(), folder, matchFile);
+            if (!c.getStatus()) return 1;
+            c.DelayTime = 0;
+            return ok(c.matchDotTextCheck());
         }
 
         private static int ok(bool b)
