@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Peldador.TransApplet80.ColorSegment;
@@ -67,6 +69,8 @@ namespace Peldador
             { "isatype", "isatype <image>: dark-frame percentage and processed images of an image (040)" },
             { "video2images", "video2images <video> <folder>: writes a JPEG a second of the video into the folder (033)" },
             { "videoframes", "videoframes <video>: reads the video a second at a time and prints each frame's size (013)" },
+            { "livevideo", "livevideo <frames folder>: 017's live camera on the folder; prints each frame that reaches the PictureBox" },
+            { "monitorpc", "monitorpc <frames folder> <alert folder>: 042's full-image monitor on the folder's frames; prints its log and the warning light" },
         };
 
         private static readonly string[] imageExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif" };
@@ -165,6 +169,12 @@ namespace Peldador
                 case "videoframes":
                     if (args.Length != 2) return usage(command);
                     return ok(videoframes(args[1], display));
+                case "livevideo":
+                    if (args.Length != 2 || !Directory.Exists(args[1])) return usage(command);
+                    return liveVideo(args[1], display);
+                case "monitorpc":
+                    if (args.Length != 3 || !Directory.Exists(args[1])) return usage(command);
+                    return monitorPC(args[1], args[2], display);
                 default:
                     Console.Error.WriteLine("unknown command: " + command + " (help lists the commands)");
                     return 2;
@@ -481,6 +491,79 @@ namespace Peldador
             }
             input.free();
             return true;
+        }
+
+        // 017 as a host window joins it: the folder is the only camera (the DirectX.Capture stand-in)
+        private static int liveVideo(string folder, RichTextBox display)
+        {
+            int n = images(folder).Length;
+            if (n == 0)
+            {
+                display.AppendText("No images in " + folder + "\n");
+                return 1;
+            }
+            Environment.SetEnvironmentVariable("PELDADOR_CAMERA_DIR", Path.GetFullPath(folder));
+            FramePictureBox pictureBox = new FramePictureBox();
+            TransApplet80.LiveVideoInput80.LiveVideoInput80 live = new TransApplet80.LiveVideoInput80.LiveVideoInput80(pictureBox, new Panel());
+            if (!live.initialization() || !live.attach()) return 1;
+            for (int t = 0; t < 1000 && pictureBox.frames.Count < n; t++) Thread.Sleep(10);
+            live.detach();
+            string[] frames;
+            lock (pictureBox.frames) frames = pictureBox.frames.ToArray();
+            display.AppendText(frames.Length + " frames reached the PictureBox\n");
+            for (int i = 0; i < frames.Length; i++) display.AppendText("frame " + (i + 1) + ": " + frames[i] + "\n");
+            return frames.Length >= n ? 0 : 1;
+        }
+
+        // a host's PictureBox: 017 refreshes it after each frame it shows
+        private class FramePictureBox : PictureBox
+        {
+            internal List<string> frames = new List<string>();
+
+            public override void Refresh()
+            {
+                lock (frames) frames.Add(Image.Width + "x" + Image.Height);
+                base.Refresh();
+            }
+        }
+
+        // 042 as a host window drives it: start() runs the monitor on a worker thread until stop(). Each
+        // step's log begins with "Step :<n>" alone; then the next frame goes into pictureBox1, and with
+        // the last one the monitor is stopped. Each step replaces the log, so the command keeps it.
+        private static int monitorPC(string folder, string alertDir, RichTextBox display)
+        {
+            string[] files = images(folder);
+            if (files.Length == 0)
+            {
+                display.AppendText("No images in " + folder + "\n");
+                return 1;
+            }
+            string work = Path.Combine(Application.StartupPath, "temp", "monitorpc");
+            PictureBox pictureBox1 = new PictureBox();
+            MainFullImageMatchingPC.MainFullImageMatchingPC pc = new MainFullImageMatchingPC.MainFullImageMatchingPC(new Panel(), alertDir,
+                Path.Combine(work, "sample"), Path.Combine(work, "output"), Path.Combine(work, "data"), Path.Combine(work, "output.txt"),
+                new Point(0, 0), display, pictureBox1, 2, 3, 2, 84);
+            pc.captureTimeInterval = 100;
+            StringBuilder log = new StringBuilder();
+            string last = display.Text;
+            int fed = 0;
+            display.TextChanged += (o, e) =>
+            {
+                string text = display.Text;
+                if (!text.StartsWith(last)) log.Append(last);
+                last = text;
+                if (!text.StartsWith("Step :") || text.IndexOf('\n') < text.Length - 1 || fed == files.Length) return;
+                string file = files[fed++];
+                if (fed == files.Length) pc.stop();
+                pictureBox1.Image = new Bitmap(file);
+            };
+            bool started = false;
+            Thread monitor = new Thread(() => started = pc.start());
+            monitor.Start();
+            monitor.Join();
+            display.Text = log + display.Text + fed + " frames, warning light " + pc.getPictureBox().BackColor.Name
+                + ", getResulet = " + pc.getResulet() + "\n";
+            return started ? 0 : 1;
         }
 
         private static int ok(bool b)

@@ -671,7 +671,7 @@ namespace MainFullImageMatchingPC
 
       lock (f.pictureBox1)
       {
-        f.pictureBox1.Image.Save(f.alertDir + "\\" + this.getAlertName(step), System.Drawing.Imaging.ImageFormat.Jpeg);
+        f.pictureBox1.Image.Save(Path.Combine(f.alertDir, this.getAlertName(step)), System.Drawing.Imaging.ImageFormat.Jpeg);
       }
 
       return true;
@@ -814,7 +814,7 @@ namespace MainFullImageMatchingPC
 
     private string getCurrentString()
     {
-      string tempDir = ".\\temp\\" + getNewRoomNumber(f.roomNumber) + "\\";
+      string tempDir = Path.Combine(".", "temp", getNewRoomNumber(f.roomNumber)) + Path.DirectorySeparatorChar;
 
       if (!Directory.Exists(tempDir))
       {
