@@ -67,6 +67,9 @@ namespace Peldador
             { "isatype", "isatype <image>: dark-frame percentage and processed images of an image (040)" },
             { "video2images", "video2images <video> <folder>: writes a JPEG a second of the video into the folder (033)" },
             { "videoframes", "videoframes <video>: reads the video a second at a time and prints each frame's size (013)" },
+            { "polyapplet80", "polyapplet80 [-s symmetry 0-6] [-r representation 0-5] <train image> <image>...: trains the ABM (023) on the first image, then matches each image; prints the scores" },
+            { "polyappletroi", "polyappletroi [-s symmetry 0-6] [-r representation 0-5] <train image> <image>: trains the ABM (023), then prints the regions of the image like it" },
+            { "polyapplet70", "polyapplet70 [-s symmetry 0-6] [-r representation 0-5] <train image> <image>...: polyapplet80 through the older shell (001)" },
         };
 
         private static readonly string[] imageExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif" };
@@ -165,6 +168,10 @@ namespace Peldador
                 case "videoframes":
                     if (args.Length != 2) return usage(command);
                     return ok(videoframes(args[1], display));
+                case "polyapplet80":
+                case "polyappletroi":
+                case "polyapplet70":
+                    return polyApplet(args, display);
                 default:
                     Console.Error.WriteLine("unknown command: " + command + " (help lists the commands)");
                     return 2;
@@ -481,6 +488,55 @@ namespace Peldador
             }
             input.free();
             return true;
+        }
+
+        // The ABM shells set up as the options say (the symmetry over the whole grid: the grid as one row for
+        // the 1D symmetries 1 and 2), trained on the first image and matched with the others.
+        private static int polyApplet(string[] args, RichTextBox display)
+        {
+            int[] option = { 0, 0 };
+            int i = 1;
+            for (; i + 1 < args.Length && (args[i] == "-s" || args[i] == "-r"); i += 2)
+                if (!int.TryParse(args[i + 1], out option[args[i] == "-s" ? 0 : 1])) return usage(args[0]);
+            string[] files = args.Skip(i).ToArray();
+            if (files.Length < 2 || args[0] == "polyappletroi" && files.Length != 2 || !files.All(File.Exists)) return usage(args[0]);
+            if (args[0] == "polyapplet70")
+            {
+                PolyApplet70.PolyApplet70 abm70 = new PolyApplet70.PolyApplet70(display);
+                abm70.setRepresentation(option[1]);
+                if (option[0] != 0 && !(abm70.setSymDimension(0, abm70.getNeuralNet() - 1, option[0] <= 2 ? abm70.getNeuralNet() : abm70.getNeuronW(), option[0] <= 2 ? -1 : abm70.getNeuronH()) && abm70.setSymmetry(option[0]))) return 1;
+                return polyApplet(files, abm70.getNeuronW(), abm70.train, (p, f) => abm70.match11(p), false, display);
+            }
+            PolyApplet80.PolyApplet80 abm = new PolyApplet80.PolyApplet80(display);
+            abm.setRepresentation(option[1]);
+            if (option[0] != 0 && !(abm.setSymDimension(0, abm.getNeuralNet() - 1, option[0] <= 2 ? abm.getNeuralNet() : abm.getNeuronW(), option[0] <= 2 ? -1 : abm.getNeuronH()) && abm.setSymmetry(option[0]))) return 1;
+            if (args[0] == "polyapplet80") return polyApplet(files, abm.getNeuronW(), abm.train, (p, f) => abm.match11(p), false, display);
+            return polyApplet(files, abm.getNeuronW(), abm.train, (p, f) => abm.getROI(p, new Helper80(null).getDirectory(f), Path.GetFileName(f),
+                new Helper80(null).getIDFromFileName(Path.GetFileName(f))), true, display);
+        }
+
+        private static int polyApplet(string[] files, int w, Func<char[], bool> train, Func<char[], string, Results_1N> match, bool roi, RichTextBox display)
+        {
+            char[] t = pattern(files[0], w, display);
+            if (t == null || !train(t)) return 1;
+            foreach (string f in files.Skip(1))
+            {
+                char[] p = pattern(f, w, display);
+                Results_1N r = p == null ? null : match(p, f);
+                if (r == null) return 1;
+                if (roi) display.AppendText(r.getNumberOfMatches() + " regions (ID, name, path, score, x, y, w, h in cells):\n" + r.toStringNN());
+                else display.AppendText(Path.GetFileName(f) + ": " + (r.getNumberOfMatches() == 0 ? "score 0, no match" : "score " + r.getScore(0)
+                    + ", best draw at " + r.getX(0) + ", " + r.getY(0) + ", " + r.getW(0) + " x " + r.getH(0) + " cells") + "\n");
+            }
+            return 0;
+        }
+
+        // 034's grey grid of the image over the network's w x w cells, as '0' (light) .. '9' (dark)
+        private static char[] pattern(string image, int w, RichTextBox display)
+        {
+            TransApplet80.HarrFilter.GetPixelArrayFromImage g = new TransApplet80.HarrFilter.GetPixelArrayFromImage(new Helper80(display));
+            if (!g.setImage(new Bitmap(image), 0, 5, 0)) return null;
+            return g.getArrayGray(w, 0.25f).Select(v => v > 48 ? (char)('1' + Math.Min(8, (v - 49) * 9 / 207)) : '0').ToArray();
         }
 
         private static int ok(bool b)

@@ -310,6 +310,7 @@ namespace Peldador.PolyApplet80 {
         public bool bm_SymxScaling1D(int sum, char[] position) {
             a.translation1D(sum, position);
 	
+            int symyDim = gd.bm_SymyDim; // the 1D work below needs a y-dimension of 1; the user's comes back at the end
             gd.bm_SymyDim = 1;
             int lengthx=0, lengthy=0;
 
@@ -346,7 +347,7 @@ namespace Peldador.PolyApplet80 {
             //step3: create initial scale
             for (i=0;i<gd.N;i++) temp[i] = '0';
 	        this.D2Scalingxya(b, temp, lengthx, lengthy);
-           
+            gd.bm_SymyDim = symyDim;
             return true;
         }
 
@@ -592,7 +593,7 @@ namespace Peldador.PolyApplet80 {
 
 		        int xlength = tempxmax - tempxmin +1;
 
-		        gd.bm_aux.InsertAfter(tempxmin);gd.bm_aux.InsertAfter(xlength);gd.bm_aux.InsertAfter(0);gd.bm_aux.InsertAfter(0);gd.bm_aux.InsertAfter(0);
+		        gd.bm_aux.InsertAfter(tempxmin);gd.bm_aux.InsertAfter(0);gd.bm_aux.InsertAfter(xlength);gd.bm_aux.InsertAfter(0);gd.bm_aux.InsertAfter(0);
 		        for (i=0;i<gd.N;i++) {
 			        if (a[i] >='1') {
 				        gd.bm_index.InsertAfter(i);

@@ -1,6 +1,5 @@
 using System;
 using Peldador.TransApplet80.SmallSegment80;
-using Peldador.TransApplet80.DataAccessLayer;
 using Peldador.TransApplet80.Helper80;
 using Peldador.TransApplet80.Results_1N80;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Peldador.TransApplet80.DataAccessLayer ;
+using Peldador.TransApplet80.NNSignatureGenerator80;
 using Peldador.TransApplet80.Helper80 ;
 using Peldador.TransApplet80.ImageSignature80 ;
 using Peldador.TransApplet80.SmallSegment80 ;

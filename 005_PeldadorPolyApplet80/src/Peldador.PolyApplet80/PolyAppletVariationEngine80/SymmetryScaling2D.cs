@@ -114,7 +114,7 @@ namespace Peldador.PolyApplet80
                 {
                     temp[ii1] = '0';
                 }
-                step4_Scalingxy(b, temp, lengthx, lengthy, increment, gd.scalingType_ScaleIncrement_Small);
+                step4_Scalingxy(b, temp, lengthx, lengthy, gd.scalingType_ScaleIncrement_Small, increment);
                 int ii2;
                 for (ii2 = 0; ii2 < gd.N; ii2++)
                 {
@@ -122,8 +122,8 @@ namespace Peldador.PolyApplet80
                 }
 
                 step4_Scalingxy(temp_saved, temp, savedLengthX, savedLengthY,
-                    gd.scalingType_TranslationIncrement_Original,
-                    gd.scalingType_ScaleIncrement_Original);
+                    gd.scalingType_ScaleIncrement_Original,
+                    gd.scalingType_TranslationIncrement_Original);
 
 
             }

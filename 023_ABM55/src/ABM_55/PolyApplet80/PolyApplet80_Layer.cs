@@ -1,7 +1,6 @@
 using Peldador.TransApplet80.Results_1N80;
 
 
-using Peldador.NNLibrary80.Neural_Library80;
 
 namespace Peldador.PolyApplet80
 {
@@ -189,7 +188,7 @@ namespace Peldador.PolyApplet80
             
                set
                {
-                 if(value > 0 && value <= 4)
+                 if(value > 0 && value <= 6)
                  {
                     gd.scalingType_ScaleDownFactor = value; 
                     return;
@@ -500,6 +499,7 @@ namespace Peldador.PolyApplet80
             if(aSym == 0)
             {   
             	a.appendText("No symmetry! \n  "); 
+                gd.SetOfSymmetryIndex = 0;
             }
 
             else if(aSym == 1)

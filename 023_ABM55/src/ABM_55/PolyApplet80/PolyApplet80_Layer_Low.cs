@@ -1,8 +1,6 @@
 using Peldador.TransApplet80.Results_1N80;
 
-using Peldador.PolyAppletTrain80;
 
-using Peldador.PolyAppletMatching80;
 
 namespace Peldador.PolyApplet80
 {

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using Peldador.TransApplet80;
 using Peldador.TransApplet80.Helper80;
-using Peldador.TransApplet80.PolyAppletBus80;
-using Peldador.TransApplet80.PolyAppletMatching80;
 using Peldador.TransApplet80.Results_1N80;
 using Peldador.TransApplet80.NNSignatureGenerator80;
 using Peldador.TransApplet80.UnsupervisedFilter80;

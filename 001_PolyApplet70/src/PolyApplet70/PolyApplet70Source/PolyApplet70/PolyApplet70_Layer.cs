@@ -178,6 +178,7 @@ gd.smallTranSegmentXstart = a5;
             if (aSym == 0)
             {
                 a.appendText("No symmetry! \n  ");
+                gd.SetOfSymmetryIndex = 0;
                 return true;
             }
             else if (aSym == SymxTranslation1D) // x-translation

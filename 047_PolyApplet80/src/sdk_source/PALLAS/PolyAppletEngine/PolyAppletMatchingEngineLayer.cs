@@ -89,6 +89,8 @@ namespace Peldador.PolyApplet80
             sum_max = sum_sum = sum_avg = 0;
             sum_max_poly = sum_sum_poly = sum_avg_poly = 0;
             countROI = 0;
+            advisorBlurringMin = advisorIntWeightMin = 10000;
+            advisorSensitivityMin = 100;
         }
         private void loopInit_getCurrentItem()
         {
@@ -184,7 +186,7 @@ namespace Peldador.PolyApplet80
                 // being loop to create array: A and B
                 temp_high = gd.bm_index.CurrentItem();
                 gd.bm_index.Advance();
-                char ch = (char)(gd.bm_index.CurrentItem() + 48);
+                char ch = possibility[temp_high];
                 if (ch >= '1')
                 {
                     A[ABi] = (char)(gd.bm_index.CurrentItem() + 48);
