@@ -558,29 +558,32 @@ namespace Peldador
             return string.IsNullOrEmpty(s) || !Directory.Exists(s.Split(Path.PathSeparator)[0]) ? null : s.Split(Path.PathSeparator)[0];
         }
 
-        private const int STEP = 300;
+        // how long a monitor waits between its steps
+        private const int STEP = 100;
 
-        // The host window's part for the monitors: start() blocks, so it runs on a worker thread while
-        // each frame goes into the monitor's PictureBox for a step, and each step's log is kept; then
-        // stop(). A camera-fed monitor (no PictureBox, 043) takes one camera image a step and sleeps
-        // before each step: stopped in the sleep after the last but one step ("Insert" ends a step) or
-        // during the last step, it ends with the last image's step (or after 6 s an image).
+        // The host window's part for the monitors: start() blocks, so it runs on a worker thread until
+        // stop(). Each step's log begins with "Step :<n>" alone: then a PictureBox-fed monitor gets the
+        // folder's next frame in its PictureBox; with the last frame (for the camera-fed 043, which takes
+        // a camera image a step, with the last image's step) it is stopped, and ends after that step.
+        // Each step replaces the log, so the command keeps it.
         private static void host(Action start, Func<bool> stop, PictureBox frames, string[] files, RichTextBox log, RichTextBox display)
         {
-            if (frames != null) frames.Image = new Bitmap(files[0]);
+            StringBuilder kept = new StringBuilder();
+            string last = "";
+            int step = 0;
+            log.TextChanged += (o, e) =>
+            {
+                string text = log.Text;
+                if (!text.StartsWith(last)) kept.Append(last);
+                last = text;
+                if (!text.StartsWith("Step :") || text.IndexOf('\n') < text.Length - 1 || step == files.Length) return;
+                if (frames != null) frames.Image = new Bitmap(files[step]);
+                if (++step == files.Length) stop();
+            };
             Thread t = new Thread(() => start());
             t.Start();
-            string last = "", now = "";
-            for (int i = 0; frames != null ? i < files.Length : !(now.Contains("Step :" + (files.Length - 2)) && now.Contains("Insert") || now.Contains("Step :" + (files.Length - 1))) && i < files.Length * 60; i++)
-            {
-                if (frames != null) lock (frames) frames.Image = new Bitmap(files[i]);
-                Thread.Sleep(frames != null ? STEP : STEP / 3);
-                lock (log) now = log.Text;
-                if (now != last) display.AppendText(last = now);
-            }
-            stop();
             t.Join();
-            if (log.Text != last) display.AppendText(log.Text);
+            display.AppendText(kept + log.Text + step + " frames\n");
         }
 
         // the light's colour, then getResulet (which may reset it)
@@ -633,12 +636,17 @@ namespace Peldador
                 alert + "output.txt", new Point(), log, new PictureBox(), 2, 3, 2, 84);
         }
 
+        // take5Pictures writes a line a snapshot: each line brings the next frame
         private static int take5(string frames, string alert, RichTextBox display)
         {
             RichTextBox log = new RichTextBox();
             MainSegmentImageMatchingPC m = segmentMonitor(alert, log);
             string[] files = images(frames);
-            host(() => m.take5Pictures(), () => true, m.pictureBox1, Enumerable.Range(0, 20).Select(i => files[i % files.Length]).ToArray(), log, display);
+            int n = 0;
+            m.pictureBox1.Image = new Bitmap(files[0]);
+            log.TextChanged += (o, e) => m.pictureBox1.Image = new Bitmap(files[n++ % files.Length]);
+            m.take5Pictures();
+            display.AppendText(log.Text);
             foreach (string f in Directory.GetFiles(alert, "Alert_*.jpg").OrderBy(f => f)) display.AppendText(Path.GetFileName(f) + "\n");
             return 0;
         }
@@ -931,9 +939,6 @@ namespace Peldador
             }
         }
 
-        // 042 as a host window drives it: start() runs the monitor on a worker thread until stop(). Each
-        // step's log begins with "Step :<n>" alone; then the next frame goes into pictureBox1, and with
-        // the last one the monitor is stopped. Each step replaces the log, so the command keeps it.
         private static int monitorPC(string folder, string alertDir, RichTextBox display)
         {
             string[] files = images(folder);
@@ -943,31 +948,14 @@ namespace Peldador
                 return 1;
             }
             string work = Path.Combine(Application.StartupPath, "temp", "monitorpc");
-            PictureBox pictureBox1 = new PictureBox();
+            RichTextBox log = new RichTextBox();
             MainFullImageMatchingPC.MainFullImageMatchingPC pc = new MainFullImageMatchingPC.MainFullImageMatchingPC(new Panel(), alertDir,
                 Path.Combine(work, "sample"), Path.Combine(work, "output"), Path.Combine(work, "data"), Path.Combine(work, "output.txt"),
-                new Point(0, 0), display, pictureBox1, 2, 3, 2, 84);
-            pc.captureTimeInterval = 100;
-            StringBuilder log = new StringBuilder();
-            string last = display.Text;
-            int fed = 0;
-            display.TextChanged += (o, e) =>
-            {
-                string text = display.Text;
-                if (!text.StartsWith(last)) log.Append(last);
-                last = text;
-                if (!text.StartsWith("Step :") || text.IndexOf('\n') < text.Length - 1 || fed == files.Length) return;
-                string file = files[fed++];
-                if (fed == files.Length) pc.stop();
-                pictureBox1.Image = new Bitmap(file);
-            };
-            bool started = false;
-            Thread monitor = new Thread(() => started = pc.start());
-            monitor.Start();
-            monitor.Join();
-            display.Text = log + display.Text + fed + " frames, warning light " + pc.getPictureBox().BackColor.Name
-                + ", getResulet = " + pc.getResulet() + "\n";
-            return started ? 0 : 1;
+                new Point(0, 0), log, new PictureBox(), 2, 3, 2, 84);
+            pc.captureTimeInterval = STEP;
+            host(() => pc.start(), pc.stop, pc.pictureBox1, files, log, display);
+            light(pc.getPictureBox(), pc.getResulet, display);
+            return 0;
         }
 
         // The ABM shells set up as the options say (the symmetry over the whole grid: the grid as one row for

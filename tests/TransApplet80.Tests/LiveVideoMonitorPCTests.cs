@@ -45,7 +45,7 @@ namespace TransApplet80.Tests
 
             string[] steps = box.Text.Split('\n').Where(l => l.StartsWith("2.")).ToArray();
             Assert.Equal(new[] { "2.2 Test version expired!", "2.1 Everning Images skipped!", "2.2 Test version expired!" }, steps);
-            Assert.Contains("3 frames, warning light Control", box.Text);
+            Assert.Contains("3 frames\nWarning light: Control", box.Text);
         }
     }
 }
