@@ -161,13 +161,13 @@ namespace Peldador
                     return harrSegment(args[1], args[2], display);
                 case "samplesegment":
                     if (args.Length != 3 || !File.Exists(args[1]) || !File.Exists(args[2])) return usage(command);
-                    return segments(new SampleSegment(display, script(display)).getSampleSegment(new Bitmap(args[1]), new Bitmap(args[2])), display);
+                    return rows(new SampleSegment(display, script(display)).getSampleSegment(new Bitmap(args[1]), new Bitmap(args[2])), "segments", display);
                 case "samplesegments":
                     if (args.Length != 3 || !File.Exists(args[1]) || !Directory.Exists(args[2])) return usage(command);
-                    return segments(new SampleSegments(display, new PictureBox(), script(display)).getSampleSegment(images(args[2]), new Bitmap(args[1])), display);
+                    return rows(new SampleSegments(display, new PictureBox(), script(display)).getSampleSegment(images(args[2]), new Bitmap(args[1])), "segments", display);
                 case "modelsegment":
                     if (args.Length < 2) return usage(command);
-                    return segments(new ModelBasedSegments(display, new PictureBox(), script(display)).getModelSegment(args.Skip(1).ToArray()), display);
+                    return rows(new ModelBasedSegments(display, new PictureBox(), script(display)).getModelSegment(args.Skip(1).ToArray()), "segments", display);
                 case "segmentlibrary":
                     return segmentLibrary(args, display);
                 case "monitorfull":
@@ -335,9 +335,7 @@ namespace Peldador
         {
             EntryPoint80 script = Program.script(display);
             Results_1N r = script.neuralFilter.findMatch1N(signature(script, image), libraryFile);
-            if (r == null) return 1;
-            display.AppendText(r.getNumberOfMatches() + " matches (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
-            return 0;
+            return rows(r, "matches", display);
         }
 
         // 015 keeps its key and candidate images in the program's temp folder; the neural filter is set
@@ -355,15 +353,14 @@ namespace Peldador
             hs.setNeuralFilter(script.neuralFilter);
             Results_1N r = hs.match11(new Bitmap(key), new Bitmap(source), new Helper80(null).getIDFromFileName(Path.GetFileName(source)),
                 new Helper80(null).getDirectory(source), Path.GetFileName(source), new PictureBox());
-            if (r == null) return 1;
-            display.AppendText(r.getNumberOfMatches() + " places (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
-            return 0;
+            return rows(r, "places", display);
         }
 
-        private static int segments(Results_1N r, RichTextBox display)
+        // the rows of a result, as "N <what> (ID, name, path, score, x, y, w, h):" and a line a row
+        private static int rows(Results_1N r, string what, RichTextBox display)
         {
             if (r == null) return 1;
-            display.AppendText(r.getNumberOfMatches() + " segments (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
+            display.AppendText(r.getNumberOfMatches() + " " + what + " (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
             return 0;
         }
 
@@ -445,8 +442,7 @@ namespace Peldador
             MatchingEngineUS80 me = unsupervised(display);
             me.setLibrary(lib);
             Results_1N r = me.findMatch_US(s);
-            display.AppendText(r.getNumberOfMatches() + " matches (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
-            return 0;
+            return rows(r, "matches", display);
         }
 
         private static int usNM(string library1, string library2, string output, RichTextBox display)
@@ -491,8 +487,7 @@ namespace Peldador
             SortedEngine me = sorted(s.getNumberOfAttributes(), display);
             me.setLibrarySorted(lib);
             Results_1N r = me.findMatch(s);
-            display.AppendText(r.getNumberOfMatches() + " matches (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
-            return 0;
+            return rows(r, "matches", display);
         }
 
         private static int sortedNM(string library1, string library2, string output, RichTextBox display)
@@ -692,9 +687,7 @@ namespace Peldador
         {
             HistogramSegment hs = new HistogramSegment(display, new ImagePacket80(), new ImagePreProcessing80(display), new ImageProcessing80(), new ReductionFilter80());
             Results_1N r = hs.getHistogramSegment(new Bitmap(image));
-            if (r == null) return 1;
-            display.AppendText(r.getNumberOfMatches() + " segments (ID, name, path, score, x, y, w, h):\n" + r.toStringNN());
-            return 0;
+            return rows(r, "segments", display);
         }
 
         private static int isAType(string image, RichTextBox display)
