@@ -6,7 +6,6 @@ using System.Text;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using System.Threading;
 using MainFullImageMatchingPC;
 using System.Windows.Forms;
@@ -75,7 +74,7 @@ namespace Peldador
             { "modelsegment", "modelsegment <image>...: model-based segments (connection, histogram, colour, hue) of the images (046)" },
             { "segmentlibrary", "segmentlibrary <model|sample|modelimages|sampleimages> <output> [<sample image>] <image>...: segment signature library or segment images (038)" },
             { "monitorfull", "monitorfull <frames folder> <alert folder>: the full-image watchdog (041) over the frames" },
-            { "monitorregion", "monitorregion <regions> <alert folder>: the region watchdog (043) over the camera of PELDADOR_CAMERA_DIR; a region is six x,y points in percent, regions separated by ';'" },
+            { "monitorregion", "monitorregion [dahua] <regions> <alert folder>: the region watchdog (043) over the camera of PELDADOR_CAMERA_DIR, HiKong or (dahua) Dahua; a region is six x,y points in percent, regions separated by ';'" },
             { "monitorsegment", "monitorsegment <key image> <frames folder> <alert folder>: the key-pattern watch (044) over the frames" },
             { "take5", "take5 <frames folder> <alert folder>: 044's five snapshots, a second apart, of the frames" },
             { "retrainmonitor", "retrainmonitor <folder>: 044's retrain on a folder of class subfolders" },
@@ -174,8 +173,9 @@ namespace Peldador
                     if (args.Length != 3 || !Directory.Exists(args[1])) return usage(command);
                     return monitorFull(args[1], folder(args[2]), display);
                 case "monitorregion":
-                    if (args.Length != 3 || CameraFolder() == null || regions(args[1]) == null) return usage(command);
-                    return monitorRegion(regions(args[1]), args[1].Split(';').Length, folder(args[2]), display);
+                    bool dahua = args.Length == 4 && args[1] == "dahua";
+                    if (args.Length != (dahua ? 4 : 3) || CameraFolder() == null || regions(args[args.Length - 2]) == null) return usage(command);
+                    return monitorRegion(dahua, regions(args[args.Length - 2]), args[args.Length - 2].Split(';').Length, folder(args[args.Length - 1]), display);
                 case "monitorsegment":
                     if (args.Length != 4 || !File.Exists(args[1]) || !Directory.Exists(args[2])) return usage(command);
                     return monitorSegment(args[1], args[2], folder(args[3]), display);
@@ -334,8 +334,8 @@ namespace Peldador
         private static int match1N(string image, string libraryFile, RichTextBox display)
         {
             EntryPoint80 script = Program.script(display);
-            Results_1N r = script.neuralFilter.findMatch1N(signature(script, image), libraryFile);
-            return rows(r, "matches", display);
+            ImageSignature80 s = signature(script, image);
+            return s == null ? 1 : rows(script.neuralFilter.findMatch1N(s, libraryFile), "matches", display);
         }
 
         // 015 keeps its key and candidate images in the program's temp folder; the neural filter is set
@@ -393,6 +393,29 @@ namespace Peldador
             string[] files = Directory.GetFiles(folder).Where(f => imageExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())).ToArray();
             Array.Sort(files, StringComparer.Ordinal);
             return files;
+        }
+
+        // a feeding folder's images; null, after saying so, when it has none
+        private static string[] images(string folder, RichTextBox display)
+        {
+            string[] files = images(folder);
+            if (files.Length > 0) return files;
+            display.AppendText("No images in " + folder + "\n");
+            return null;
+        }
+
+        // an image file; null, after saying so, when it cannot be read as one
+        private static Bitmap bitmap(string file, RichTextBox display)
+        {
+            try
+            {
+                return new Bitmap(file);
+            }
+            catch (ArgumentException)
+            {
+                display.AppendText("Cannot read image: " + file + "\n");
+                return null;
+            }
         }
 
         // The unsupervised setting: 047's fault scale (an attribute may differ by 50 %) and threshold (0),
@@ -590,37 +613,43 @@ namespace Peldador
 
         private static int monitorFull(string frames, string alert, RichTextBox display)
         {
+            string[] files = images(frames, display);
+            if (files == null) return 1;
             RichTextBox log = new RichTextBox();
             MainFullImageMatching.MainFullImageMatching m = new MainFullImageMatching.MainFullImageMatching(new Panel(), alert,
                 alert + "samples/", alert + "frames/", alert + "data/", alert + "output.txt", new Point(), log, new PictureBox(), 2, 3, 2, 84);
             m.captureTimeInterval = STEP;
-            host(() => m.start(), m.stop, m.pictureBox1, images(frames), log, display);
+            host(() => m.start(), m.stop, m.pictureBox1, files, log, display);
             light(m.pictureBoxWarningLight, m.getResulet, display);
             return 0;
         }
 
-        private static int monitorRegion(Point[,] regions, int n, string alert, RichTextBox display)
+        private static int monitorRegion(bool dahua, Point[,] regions, int n, string alert, RichTextBox display)
         {
+            string[] files = images(CameraFolder(), display);
+            if (files == null) return 1;
             RichTextBox log = new RichTextBox();
             MainRegionImageMatching.MainRegionImageMatching m = new MainRegionImageMatching.MainRegionImageMatching(new Panel(), alert,
                 alert + "samples/", alert + "frames/", alert + "data/", alert + "output.txt", new Point(), log, 2, 3, 2, 84);
             m.points.setPoint(regions);
             m.points.AreaNumber = m.points.thisNumRegion = n;
             m.playHandle = 1;
-            m.dahua2_hikong1 = 1;
+            m.dahua2_hikong1 = dahua ? 2 : 1;
             m.captureTimeInterval = STEP;
-            host(() => m.start(), m.stop, null, images(CameraFolder()), log, display);
+            host(() => m.start(), m.stop, null, files, log, display);
             light(m.pictureBoxWarningLight, m.getResulet, display);
             return 0;
         }
 
         private static int monitorSegment(string key, string frames, string alert, RichTextBox display)
         {
+            string[] files = images(frames, display);
+            if (files == null) return 1;
             RichTextBox log = new RichTextBox();
             MainSegmentImageMatchingPC m = segmentMonitor(alert, log);
             m.inputKeyImage = new Bitmap(key);
             m.captureTimeInterval = STEP;
-            host(() => m.start(), m.stop, m.pictureBox1, images(frames), log, display);
+            host(() => m.start(), m.stop, m.pictureBox1, files, log, display);
             light(m.pictureBoxWarningLight, m.getResulet, display);
             return 0;
         }
@@ -634,9 +663,10 @@ namespace Peldador
         // take5Pictures writes a line a snapshot: each line brings the next frame
         private static int take5(string frames, string alert, RichTextBox display)
         {
+            string[] files = images(frames, display);
+            if (files == null) return 1;
             RichTextBox log = new RichTextBox();
             MainSegmentImageMatchingPC m = segmentMonitor(alert, log);
-            string[] files = images(frames);
             int n = 0;
             m.pictureBox1.Image = new Bitmap(files[0]);
             log.TextChanged += (o, e) => m.pictureBox1.Image = new Bitmap(files[n++ % files.Length]);
@@ -686,14 +716,16 @@ namespace Peldador
         private static int histogramSegment(string image, RichTextBox display)
         {
             HistogramSegment hs = new HistogramSegment(display, new ImagePacket80(), new ImagePreProcessing80(display), new ImageProcessing80(), new ReductionFilter80());
-            Results_1N r = hs.getHistogramSegment(new Bitmap(image));
-            return rows(r, "segments", display);
+            Bitmap b = bitmap(image, display);
+            return b == null ? 1 : rows(hs.getHistogramSegment(b), "segments", display);
         }
 
         private static int isAType(string image, RichTextBox display)
         {
+            Bitmap input = bitmap(image, display);
+            if (input == null) return 1;
             IsATypeOfImage t = new IsATypeOfImage(display);
-            t.setImage(new Bitmap(image));
+            t.setImage(input);
             int black = t.isBlack(40);
             display.AppendText("Percent of black (40 from black) = " + black + (black >= 76 ? ": dark" : ": not dark") + "\n");
             string[] names = { "212", "052", "212_052" };
@@ -882,8 +914,11 @@ namespace Peldador
                 VideoEntryPoint80 ep = videoEntryPoint(display);
                 string video = key.getCurrentImagePath();
                 GUI_Results results = new GUI_Results(new PictureBox(), h80);
-                done = press("1:N match of " + video, () => ep.loadLibrary(libraryFile) && results.outputResults(ep.findMatch1N(video), Application.StartupPath + Path.DirectorySeparatorChar))
-                    && press("First", () => results.Button_First(true)) && press("Next", results.Button_Next) && press("Previous", results.Button_Previous);
+                VideoResult r = null;
+                done = press("1:N match of " + video, () => ep.loadLibrary(libraryFile) && (r = ep.findMatch1N(video)) != null
+                    && (r.getNumberOfMatches() == 0 || results.outputResults(r, Application.StartupPath + Path.DirectorySeparatorChar)));
+                if (done && r.getNumberOfMatches() == 0) text.Append("No match\n");
+                else done = done && press("First", () => results.Button_First(true)) && press("Next", results.Button_Next) && press("Previous", results.Button_Previous);
             }
             display.Text = text.ToString();
             return ok(done);
@@ -901,12 +936,9 @@ namespace Peldador
         // 017 as a host window joins it: the folder is the only camera (the DirectX.Capture stand-in)
         private static int liveVideo(string folder, RichTextBox display)
         {
-            int n = images(folder).Length;
-            if (n == 0)
-            {
-                display.AppendText("No images in " + folder + "\n");
-                return 1;
-            }
+            string[] files = images(folder, display);
+            if (files == null) return 1;
+            int n = files.Length;
             Environment.SetEnvironmentVariable("PELDADOR_CAMERA_DIR", Path.GetFullPath(folder));
             FramePictureBox pictureBox = new FramePictureBox();
             TransApplet80.LiveVideoInput80.LiveVideoInput80 live = new TransApplet80.LiveVideoInput80.LiveVideoInput80(pictureBox, new Panel());
@@ -934,12 +966,8 @@ namespace Peldador
 
         private static int monitorPC(string folder, string alertDir, RichTextBox display)
         {
-            string[] files = images(folder);
-            if (files.Length == 0)
-            {
-                display.AppendText("No images in " + folder + "\n");
-                return 1;
-            }
+            string[] files = images(folder, display);
+            if (files == null) return 1;
             string work = Path.Combine(Application.StartupPath, "temp", "monitorpc");
             RichTextBox log = new RichTextBox();
             MainFullImageMatchingPC.MainFullImageMatchingPC pc = new MainFullImageMatchingPC.MainFullImageMatchingPC(new Panel(), alertDir,

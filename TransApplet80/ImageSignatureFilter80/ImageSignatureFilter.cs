@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -41,7 +42,17 @@ namespace Peldador.TransApplet80.ImageSignatureFilter80
                 h80.appendText("Cannot find image: " + imageFile + "\n");
                 return null;
             }
-            using (Bitmap b = new Bitmap(imageFile))
+            Bitmap b;
+            try
+            {
+                b = new Bitmap(imageFile);
+            }
+            catch (ArgumentException)
+            {
+                h80.appendText("Cannot read image: " + imageFile + "\n");
+                return null;
+            }
+            using (b)
                 return getSignature(b, h80.getDirectory(imageFile), h80.getFileName(imageFile), ID, x, y, w, h);
         }
 

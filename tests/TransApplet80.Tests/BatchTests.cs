@@ -108,31 +108,23 @@ namespace TransApplet80.Tests
             Assert.False(File.Exists(Path.Combine(dir, "a2.txt")));
         }
 
+        // as the checkmatch command joins it; the last pair shown stays in the boxes
         [Fact]
         public void CheckmatchShowsEachPairAndListsTheMissingImages()
         {
             string dir = jpgFolder(), match = Path.Combine(dir, "match.txt");
             File.WriteAllText(match, "3\n0\ta\ta2\t\n1\tc\tb\t\n2\tb\ta\t\n");
-
-            string text = run("checkmatch", dir, match);
-
-            Assert.Equal("2\tb.jpg\ta.jpg\n0\ta.jpg\ta2.jpg\n1\t1st Image Not Exist:\t" + Path.Combine(dir, "c.jpg") + "\n", text);
-        }
-
-        [Fact]
-        public void CheckmatchPutsThePairIntoThePictureBoxes()
-        {
-            string dir = jpgFolder(), match = Path.Combine(dir, "match.txt");
-            File.WriteAllText(match, "1\n0\ta\tb\t\n");
+            RichTextBox box = new RichTextBox();
             PictureBox p1 = new PictureBox(), p2 = new PictureBox();
-            CheckMatch c = new CheckMatch(new RichTextBox(), p1, p2, dir, match);
+            CheckMatch c = new CheckMatch(box, p1, p2, dir, match);
             c.DelayTime = 0;
 
             Assert.True(c.matchDotTextCheck());
 
+            Assert.Equal("2\tb.jpg\ta.jpg\n0\ta.jpg\ta2.jpg\n1\t1st Image Not Exist:\t" + Path.Combine(dir, "c.jpg") + "\n", box.Text);
             Assert.Equal(new Size(200, 200), p1.Image.Size);
-            Assert.True(((Bitmap)p1.Image).GetPixel(30, 40).R < 60);
-            Assert.True(((Bitmap)p2.Image).GetPixel(30, 40).R > 200);
+            Assert.True(((Bitmap)p1.Image).GetPixel(30, 40).R > 200);
+            Assert.True(((Bitmap)p2.Image).GetPixel(30, 40).R < 60);
         }
 
         [Fact]

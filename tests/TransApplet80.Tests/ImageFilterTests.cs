@@ -102,20 +102,6 @@ namespace TransApplet80.Tests
         }
 
         [Fact]
-        public void MotionCleanUpProcessesTheBwImageInPlaceAndCountsItsObject()
-        {
-            CleanUpMotionDetection.CleanUpMotionDetection c = new CleanUpMotionDetection.CleanUpMotionDetection(new RichTextBox());
-            c.red = draw(200, 200, Color.Black, Color.Red, new Rectangle(40, 40, 40, 40));
-
-            Assert.True(c.start());
-
-            Assert.Equal(PixelFormat.Format8bppIndexed, c.red.PixelFormat);
-            Assert.Equal(20, c.getXPercent());
-            Assert.Equal(20, c.getYPercent());
-            Assert.InRange(c.CalculateWhitePixels(c.red), 300, 500);
-        }
-
-        [Fact]
         public void CleanUpRemovesIsolatedPixelsAndKeepsBlocks()
         {
             Bitmap b = draw(50, 50, Color.White, Color.Black, new Rectangle(10, 10, 10, 10), Color.Black, new Rectangle(35, 35, 1, 1));

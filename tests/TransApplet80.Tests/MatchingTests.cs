@@ -59,8 +59,11 @@ namespace TransApplet80.Tests
         public void SignaturesWritesALibraryThatLoadsBack()
         {
             string dir = folder(), lib = Path.Combine(dir, "lib.txt");
+            File.WriteAllText(Path.Combine(dir, "bad.jpg"), "not an image");
 
-            Assert.Contains("3 signatures written", run("signatures", dir, lib));
+            string text = run("signatures", dir, lib);
+
+            Assert.Contains("Cannot read image: " + Path.Combine(dir, "bad.jpg") + "\n3 signatures written", text);
 
             ImageLibrary l = new ImageLibrary(new RichTextBox());
             Assert.True(l.load(lib));

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
 using static TransApplet80.Tests.ImageFilterTests;
@@ -34,19 +35,23 @@ namespace TransApplet80.Tests
             return dir;
         }
 
+        // over the HiKong camera (the default) and the Dahua one
         [Fact]
         public void MonitorregionRaisesTheAlarmWhenTheSceneChanges()
         {
-            string alert = temp();
             Environment.SetEnvironmentVariable("PELDADOR_CAMERA_DIR", frames(7));
+            foreach (string[] camera in new[] { new string[0], new[] { "dahua" } })
+            {
+                string alert = temp();
 
-            string text = run("monitorregion", "5,5 95,5 95,50 95,95 5,95 5,50", alert);
+                string text = run(new[] { "monitorregion" }.Concat(camera).Concat(new[] { "5,5 95,5 95,50 95,95 5,95 5,50", alert }).ToArray());
 
-            Assert.Contains("Step :6\n6. Save to : 6.jpg\nMatching:\n0. 9", text);
-            Assert.Contains("Step :7\n7. Save to : 7.jpg\nMatching:\n0. No Match!\n1. No Match!\n2. No Match!\n3. No Match!\n4. No Match!\nCopy", text);
-            Assert.DoesNotContain("Step :8", text);
-            Assert.Contains("Warning light: Red\ngetResulet: False", text);
-            Assert.Single(Directory.GetFiles(alert, "Alert_*.jpg"));
+                Assert.Contains("Step :6\n6. Save to : 6.jpg\nMatching:\n0. 9", text);
+                Assert.Contains("Step :7\n7. Save to : 7.jpg\nMatching:\n0. No Match!\n1. No Match!\n2. No Match!\n3. No Match!\n4. No Match!\nCopy", text);
+                Assert.DoesNotContain("Step :8", text);
+                Assert.Contains("Warning light: Red\ngetResulet: False", text);
+                Assert.Single(Directory.GetFiles(alert, "Alert_*.jpg"));
+            }
         }
 
         [Fact]
@@ -59,13 +64,17 @@ namespace TransApplet80.Tests
         }
 
         [Fact]
-        public void Take5SavesFiveSnapshots()
+        public void Take5SavesFiveSnapshotsAndNoneFromAnEmptyFolder()
         {
-            string alert = temp();
+            string alert = temp(), empty = temp();
+            Directory.CreateDirectory(empty);
+            RichTextBox box = new RichTextBox();
 
             run("take5", frames(3), alert);
 
             Assert.Equal(5, Directory.GetFiles(alert, "Alert_*.jpg").Length);
+            Assert.Equal(1, Peldador.Program.run(new[] { "take5", empty, temp() }, box));
+            Assert.Equal("No images in " + empty + "\n", box.Text);
         }
 
         [Fact]
@@ -114,6 +123,7 @@ namespace TransApplet80.Tests
             string text = run("motioncleanup", save(draw(320, 240, Color.Black, Color.Red, new Rectangle(100, 60, 40, 40))));
 
             Assert.Contains("X spread = 13 %, Y spread = 17 %", text);
+            Assert.InRange(int.Parse(Regex.Match(text, "white pixels = (\\d+) of 10000").Groups[1].Value), 150, 300);
         }
     }
 }

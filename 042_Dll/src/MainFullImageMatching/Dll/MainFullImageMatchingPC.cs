@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -8,20 +7,9 @@ namespace MainFullImageMatchingPC
   public class MainFullImageMatchingPC : MainFullImageMatchingPCLow
   {
     public MainFullImageMatchingPC(Panel panel1, string alertDir, string samp1edir1, string imageOutputFolder, string dataDir,
-      string outputFile, Point Parent, RichTextBox r)
-      : base(panel1, alertDir, samp1edir1, imageOutputFolder, dataDir, outputFile, Parent, r)
-    {
-    }
-
-    public MainFullImageMatchingPC(Panel panel1, string alertDir, string samp1edir1, string imageOutputFolder, string dataDir,
       string outputFile, Point Parent, RichTextBox r, PictureBox picBox, int FaultTolerancescale, int Blurring, int Sensitivity, int Threshold)
       : base(panel1, alertDir, samp1edir1, imageOutputFolder, dataDir, outputFile, Parent, r, picBox, FaultTolerancescale, Blurring, Sensitivity, Threshold)
     {
-    }
-
-    public void start(object notUsed)
-    {
-      start();
     }
 
     public bool start()
@@ -39,25 +27,6 @@ namespace MainFullImageMatchingPC
     {
       timer6.Enabled = false;
       timer6_Enabled = false;
-      return true;
-    }
-
-    public bool end()
-    {
-      h80 = null;
-      try
-      {
-        script = null;
-        pictureBoxWarningLight = null;
-        lm_mr_4in1 = null;
-      }
-      catch (Exception)
-      {
-        return false;
-      }
-      timer6.Enabled = false;
-      timer6_Enabled = false;
-      GC.Collect();
       return true;
     }
   }
