@@ -136,17 +136,24 @@ namespace Peldador.TransApplet80.ImagePreProcessing80
             return c.Clone(new Rectangle(x0, y0, x1 - x0 + 1, y1 - y0 + 1), PixelFormat.Format24bppRgb);
         }
 
+        // No dark border from outside the image: libgdiplus ignores the wrap mode and blends the border
+        // pixels with what lies outside, so the image is drawn from a copy whose edge pixels are repeated
+        // one pixel out.
         private static Bitmap resize(Bitmap b, int w, int h, PixelFormat f)
         {
             Bitmap r = new Bitmap(w, h, f);
-            using (Graphics g = Graphics.FromImage(r))
+            using (Bitmap edges = new Bitmap(b.Width + 2, b.Height + 2, PixelFormat.Format24bppRgb))
             {
-                g.InterpolationMode = InterpolationMode.HighQualityBilinear;
-                g.PixelOffsetMode = PixelOffsetMode.HighQuality;
-                using (ImageAttributes edges = new ImageAttributes())
+                using (Graphics g = Graphics.FromImage(edges))
                 {
-                    edges.SetWrapMode(WrapMode.TileFlipXY);  // no dark border from outside the image
-                    g.DrawImage(b, new Rectangle(0, 0, w, h), 0, 0, b.Width, b.Height, GraphicsUnit.Pixel, edges);
+                    for (int i = 0; i < 9; i++) g.DrawImage(b, i % 3, i / 3, b.Width, b.Height);
+                    g.DrawImage(b, 1, 1, b.Width, b.Height);
+                }
+                using (Graphics g = Graphics.FromImage(r))
+                {
+                    g.InterpolationMode = InterpolationMode.HighQualityBilinear;
+                    g.PixelOffsetMode = PixelOffsetMode.HighQuality;
+                    g.DrawImage(edges, new Rectangle(0, 0, w, h), 1, 1, b.Width, b.Height, GraphicsUnit.Pixel);
                 }
             }
             return r;

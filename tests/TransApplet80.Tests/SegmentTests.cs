@@ -44,12 +44,16 @@ namespace TransApplet80.Tests
             Assert.InRange(row[3], size * 3 / 4, size * 5 / 4);
         }
 
+        // the key is cut with some ground around a shape, so the resize enlarges it up to its border
         [Fact]
-        public void HarrsegmentFindsThePastedKeyAndDropsOverlaps()
+        public void HarrsegmentFindsAKeyCutFromItsSourceAndDropsOverlaps()
         {
-            int[][] found = rows(run("harrsegment", save(key()), save(source())));
+            Bitmap source = draw(320, 240, Color.White, Color.Black, new Rectangle(40, 40, 81, 111));
+            using (Graphics g = Graphics.FromImage(source)) g.FillEllipse(Brushes.Black, 180, 80, 80, 80);
 
-            near(found.OrderByDescending(r => r[0]).First(), 140, 80, 80);
+            int[][] found = rows(run("harrsegment", save(source.Clone(new Rectangle(30, 30, 101, 131), source.PixelFormat)), save(source)));
+
+            near(found.OrderByDescending(r => r[0]).First(), 30, 30, 101);
             for (int i = 0; i < found.Length; i++)
                 for (int j = 0; j < i; j++)
                     Assert.True(new Peldador.TransApplet80.HarrSegment.Overlap().getPercentage(found[i][1], found[i][2], found[i][3], found[i][4],
