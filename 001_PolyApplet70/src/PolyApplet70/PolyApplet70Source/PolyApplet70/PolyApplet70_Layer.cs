@@ -341,6 +341,7 @@ gd.smallTranSegmentXstart = a5;
             gd.bm_SymEnd = -1;
             gd.bm_SymxDim = -1;
             gd.bm_SymyDim = -1;
+            symStatus = false;
         }
         public int getSymmetry()
         {
