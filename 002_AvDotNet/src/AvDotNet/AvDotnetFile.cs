@@ -210,7 +210,7 @@ namespace AvDn
 
         public unsafe void FillPicStruct(System.IntPtr ptr, int fmt, int w, int h)
         {
-            int numBytes = Module1.avpicture_get_size(PixelFormat.PIX_FMT_RGB24, w, h);
+            int numBytes = Module1.avpicture_get_size((PixelFormat)fmt, w, h);
             buffer1 = null;
             buffer1 = (byte*)Module1.dx((uint) numBytes);
             Module1.avpicture_fill((AVPicture*)pFrame, buffer1,
