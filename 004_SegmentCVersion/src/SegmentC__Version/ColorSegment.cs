@@ -90,7 +90,7 @@ public class ColorSegment {
   	      endY += (int)b; if (endY>= cl70.originalH) endY = cl70.originalH - 1; 
 		  int fw = endX - startX;
 	      int fh = endY - startY;
-  		  int perCont = fw*fh*100/(cl70.originalW * cl70.originalH);
+  		  int perCont = (int)((long)fw*fh*100/((long)cl70.originalW * cl70.originalH));
 		  Boolean pass = perCont >= cl70.areaThreshold;
 		  if (pass) {
             rTemp.addImageID(id);
