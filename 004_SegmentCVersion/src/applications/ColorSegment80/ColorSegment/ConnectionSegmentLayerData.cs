@@ -146,8 +146,8 @@ namespace Peldador.TransApplet80.ColorSegment
                 xArray[i] = 0;
                 yArray[i] = 0;
 
-                xStartArray[i] = 100;
-                yStartArray[i] = 100;
+                xStartArray[i] = new_w;
+                yStartArray[i] = new_h;
                 xEndArray[i] = 0;
                 yEndArray[i] = 0;
             }
