@@ -302,7 +302,7 @@ namespace Peldador.PolyApplet80 {
             //we will force we have at least one
             //if nothing cross threshold 
             if (md4 == 0) {
-                threhold = 1;
+                threhold = 0;
                 i = 0;
                 for (; i < newLength1; i++)
                 {
