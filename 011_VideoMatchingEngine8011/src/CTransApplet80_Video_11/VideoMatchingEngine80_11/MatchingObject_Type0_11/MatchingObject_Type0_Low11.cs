@@ -69,8 +69,8 @@ namespace Peldador.TransApplet80.VideoMatchingEngine80
                 {
 
                     int deviation = System.Math.Abs(A[index] - B[index]);
-                    int halfOfSum = (A[index] + B[index]) / 2;
-                    float percentage = (float)deviation / (float)halfOfSum;
+                    float halfOfSum = (A[index] + B[index]) / 2f;
+                    float percentage = deviation / halfOfSum;
 
                     if (percentage > tolerance)
                     {
