@@ -242,8 +242,8 @@ namespace Peldador.TransApplet80.VideoMatchingEngine80 {
 			vRlt.addVideoStartInFrameNumber("" + iMatch);
 			vRlt.addVideoMatchedLengthInFrameNumber("" + (int)(fUnkown.videoLengthInSeconds*1000/fReference.currentIntervalInMilliSeconds));
 
-			// special case when the unknown video is shorter than the reference video
-			if (fUnkown.videoLengthInSeconds < fReference.videoLengthInSeconds) {
+			// special case when the unknown video is longer than the reference video
+			if (fUnkown.videoLengthInSeconds > fReference.videoLengthInSeconds) {
 				vRlt.addVideoStartInFrameNumber("" + 0);
 				vRlt.addVideoMatchedLengthInFrameNumber("" + (int)(fReference.videoLengthInSeconds*1000/fReference.currentIntervalInMilliSeconds));
 			}
