@@ -181,6 +181,7 @@ namespace Peldador.TransApplet80.FlvInputB80
         }
 
         internal int NumberOfFrames = -1;
+        internal bool frameCountScanned = true;
 
         internal FlvInputB_LayerData(FlvInputB80 a1)
         {
@@ -224,6 +225,7 @@ namespace Peldador.TransApplet80.FlvInputB80
                 return;
             }
 
+            this.frameCountScanned = false;
             this.getN2_noScan();
         }
 
@@ -234,7 +236,7 @@ namespace Peldador.TransApplet80.FlvInputB80
             {
                 int iFrameStreams, iVideoStream;
 
-                if (this.NumberOfFrames > 0)
+                if (this.NumberOfFrames >= 0)
                 {
                     return this.NumberOfFrames;
                 }
@@ -337,7 +339,7 @@ namespace Peldador.TransApplet80.FlvInputB80
                 iFrameStreams = 0;
 
                 int lim = 0;
-                while (formatCtx.ReadFrame(packet) >= 0 && iFrameStreams < lim)
+                while (iFrameStreams < lim && formatCtx.ReadFrame(packet) >= 0)
                 {
                     iVideoStream = packet.StreamIndex;
                     if (iVideoStream == videoStream)
@@ -644,7 +646,7 @@ namespace Peldador.TransApplet80.FlvInputB80
 
         internal bool endOfList()
         {
-            return (iVideoStreamFrameID >= NumberOfFrames - 1 || eof == true);
+            return ((frameCountScanned && iVideoStreamFrameID >= NumberOfFrames - 1) || eof == true);
         }
 
         public unsafe System.Drawing.Bitmap getFrame(AvDnFrame frame, int width, int height, int idx)
