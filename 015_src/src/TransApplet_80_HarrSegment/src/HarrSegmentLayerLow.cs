@@ -272,7 +272,10 @@ if(sArrayImage == null) return false;
                 fileNameTemp = getTempString(i);
                 sArrayImage.Save(fileNameTemp, ImageFormat.Jpeg);
         
-                sig2 = sigFilter.getSignature(new Bitmap(fileNameTemp), xArray.Length + "", i + "", i + "",0,0,0,0);
+                using (Bitmap bSig = new Bitmap(fileNameTemp))
+                {
+                    sig2 = sigFilter.getSignature(bSig, xArray.Length + "", i + "", i + "",0,0,0,0);
+                }
 
 
 if(canPrint) {
