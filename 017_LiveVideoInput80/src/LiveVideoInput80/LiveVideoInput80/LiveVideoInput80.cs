@@ -186,17 +186,17 @@ namespace Peldador.TransApplet80.LiveVideoInput80
 			{
 				if (myCamera <= numCam -1 )
 				{
-					capture = new Capture(filters.VideoInputDevices[myCamera], filters.AudioInputDevices[myCamera]);
+					capture = new Capture(filters.VideoInputDevices[myCamera], audioDeviceAt(myCamera));
 				}
 				else
 				{
-					capture = new Capture(filters.VideoInputDevices[numCam -1], filters.AudioInputDevices[numCam -1]);
+					capture = new Capture(filters.VideoInputDevices[numCam -1], audioDeviceAt(numCam -1));
 				}
 				
 			}
 			else
 			{
-				capture = new Capture(filters.VideoInputDevices[numRnd], filters.AudioInputDevices[numRnd]);
+				capture = new Capture(filters.VideoInputDevices[numRnd], audioDeviceAt(numRnd));
 			}
 			
 			bool b = preview();
@@ -207,6 +207,14 @@ namespace Peldador.TransApplet80.LiveVideoInput80
 				MessageBox.Show("Unable to enable/disable preview. Please submit a bug report.\n\n" + e.Message + "\n\n" + e.ToString(), "No Device");
 				return false;
 			}
+		}
+		private Filter audioDeviceAt(int i)
+		{
+			if (i >= 0 && i < filters.AudioInputDevices.Count)
+			{
+				return filters.AudioInputDevices[i];
+			}
+			return null;
 		}
 		private bool preview()
 		{
