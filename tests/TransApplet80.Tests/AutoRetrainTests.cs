@@ -45,16 +45,19 @@ namespace TransApplet80.Tests
             Assert.Contains("3  matched.", box.Text);
         }
 
+        // a file without an extension keeps its whole name in match.txt
         [Fact]
         public void AutoretrainSkipsAFolderWhoseStatusIsDone()
         {
-            string folder = makeFolder("cat/c1.jpg", "dog/d1.jpg", "dog/d2.jpg");
+            string folder = makeFolder("cat/c1.jpg", "dog/d1.jpg", "dog/d2.jpg", "dog/d3");
             File.WriteAllText(Path.Combine(folder, "cat.txt"), "1");
 
             Assert.Equal(0, Peldador.Program.run(new[] { "autoretrain", folder }, new RichTextBox()));
 
             Assert.True(File.Exists(Path.Combine(folder, "cat", "c1.jpg")));
-            Assert.Equal("2", File.ReadAllLines(Path.Combine(folder, "match.txt"))[0]);
+            string[] match = File.ReadAllLines(Path.Combine(folder, "match.txt"));
+            Assert.Equal("3", match[0]);
+            Assert.Contains(match, line => line.Contains("\tdog_d3\t"));
         }
     }
 }

@@ -154,10 +154,10 @@ namespace Peldador.TransApplet80.AutoRetrain
             for (int i = 0; i < newFileName.Length; i++)
             {
                 int indexOfDoc=newFileName[i].LastIndexOf('.');
-                string pureNewName=newFileName[i].Substring(0,indexOfDoc);
+                string pureNewName=indexOfDoc < 0 ? newFileName[i] : newFileName[i].Substring(0,indexOfDoc);
 
                 indexOfDoc=newFileName[newFileName.Length-1-i].LastIndexOf('.');
-                string pureNewMatchName = newFileName[newFileName.Length - 1-i].Substring(0, indexOfDoc);
+                string pureNewMatchName = indexOfDoc < 0 ? newFileName[newFileName.Length - 1-i] : newFileName[newFileName.Length - 1-i].Substring(0, indexOfDoc);
 
                 sw_t.WriteLine(i + "\t" + pureNewName + "\t"+pureNewMatchName+"\t");
                 swMaster.WriteLine(i + "\t" + pureNewName + "\t"+pureNewMatchName+"\t");
