@@ -109,9 +109,9 @@ namespace Peldador.TransApplet80.Utility80
             }
             setText("Checking " + matchDotTextFile +"...\n");
 
-            abmBioLayerCheck abms2c1 = new abmBioLayerCheck(this);
-            abms2c1.run(matchDotTextFile);
-            abms2c1 = null;
+            abms2c = new abmBioLayerCheck(this);
+            abms2c.run(matchDotTextFile);
+            abms2c = null;
 
         }
 
