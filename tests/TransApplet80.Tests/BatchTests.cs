@@ -160,6 +160,10 @@ namespace TransApplet80.Tests
             Assert.Contains("Total matches = 1\n", text);
             Assert.Contains("0\tA.JPG\tb.jpg\t90\t70\t70\n ***** Missing List ***** \n0\tc.jpg\ta.jpg\nPossible Threshold = 90\nAbsolute Threshold = 70\n", text);
             Assert.Equal(text.Replace(lf, crlf), run("threshold", crlf, answer));
+            // a blank line first and no line end after the last line
+            string bare = Path.Combine(dir, "bare.txt");
+            File.WriteAllText(bare, "\n" + blocks.TrimEnd('\n'));
+            Assert.Equal(text.Replace(lf, bare), run("threshold", bare, answer));
         }
     }
 }

@@ -89,6 +89,8 @@ namespace Peldador.TransApplet80.Utility80
                 if(sbFile[i] == '\n')
                     ii++;
             }
+            if(total > 0 && sbFile[total-1] != '\n')
+                ii++;
             if(canPrint)
             {
                 appendText("Character = "+ total + "\n");
@@ -122,6 +124,8 @@ namespace Peldador.TransApplet80.Utility80
                         i = 0;
                     } // else 
                 } // for ii
+                if (j < NumOfLine)
+                    lines[j] = new String(cTemp,0,i>0 && cTemp[i-1]=='\r' ? i-1 : i);
                 cTemp = null;
                 sbFile = null;
             } // try
@@ -202,7 +206,7 @@ namespace Peldador.TransApplet80.Utility80
         private int[] blockCount;
         private bool getBlockCount()
         {
-            int flag = 0; // not blank
+            int flag = 1; // blank
             int count=0;
             int j=0;
             try
@@ -254,7 +258,7 @@ namespace Peldador.TransApplet80.Utility80
         {
             if(N ==0) return false;
             if(N == 1 && blockCount[0] == 0) return false;
-            int flag = 0; // not blank
+            int flag = 1; // blank
             int count=0;
             int j=0, k=0;
             try
@@ -486,7 +490,7 @@ namespace Peldador.TransApplet80.Utility80
             long maxScore = 0;
             long minScore = 10000000;
             long sTempScore = 0;
-            int[] matchIndex = new int[100];
+            int[] matchIndex = new int[matchListMaxLength];
             int matchSum = 0;
             minScore = 10000000;
 
