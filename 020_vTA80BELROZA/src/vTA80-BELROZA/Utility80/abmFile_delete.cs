@@ -26,17 +26,15 @@ namespace Peldador.TransApplet80.Utility80
                 return false;
             }
 
-            Com_recSave(sbFile, sTo); 
-            return true;
+            return Com_recSave(sbFile, sTo);
         }
         public bool Com_recLoad1(String sFileName)
         {
-            FileInfo finfo = new FileInfo(sFileName);
-            StreamReader reader = finfo.OpenText();
-
             String sbTemp;
             try
             {
+                FileInfo finfo = new FileInfo(sFileName);
+                StreamReader reader = finfo.OpenText();
                 sbTemp = reader.ReadToEnd();
                 reader.Close();
                 finfo = null;
@@ -79,9 +77,9 @@ namespace Peldador.TransApplet80.Utility80
 
         public bool Com_recSave(String sSave, String sFile)
         {
-            StreamWriter myPrint = new StreamWriter(sFile, false);
             try
             {
+                StreamWriter myPrint = new StreamWriter(sFile, false);
                 myPrint.Write(sSave);
                 myPrint.Close();
             }
