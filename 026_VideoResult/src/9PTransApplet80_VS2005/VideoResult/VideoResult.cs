@@ -638,11 +638,11 @@ namespace Peldador.TransApplet80.VideoResult
                 abmol.addVideoStartInFrameNumber(vr.getVideoStartInFrameNumber(i));
                 abmol.addVideoMatchedLengthInFrameNumber(vr.getVideoMatchedLengthInFrameNumber(i));
                 abmol.addVideoScore(vr.getVideoScore(i));
-                abmol.addkey0(vr.getKey0(i));
-                abmol.addkey1(vr.getKey1(i));
-                abmol.addkey2(vr.getKey2(i));
-                abmol.addkey3(vr.getKey3(i));
-                abmol.addkey4(vr.getKey4(i));
+                abmol.addkey0(vr.getKey0(i) ?? "");
+                abmol.addkey1(vr.getKey1(i) ?? "");
+                abmol.addkey2(vr.getKey2(i) ?? "");
+                abmol.addkey3(vr.getKey3(i) ?? "");
+                abmol.addkey4(vr.getKey4(i) ?? "");
             }
             return true;
         }
