@@ -144,10 +144,12 @@ namespace Peldador.TransApplet80.VideoFrameSignatureLibrary
           catch (System.AccessViolationException d)
           {
               f.appendText(d.Message);
+              return false;
           }
           catch (System.Exception c)
           {
               f.appendText(c.ToString());
+              return false;
           }
           
           
@@ -348,10 +350,12 @@ namespace Peldador.TransApplet80.VideoFrameSignatureLibrary
           catch (System.AccessViolationException d)
           {
               f.appendText(d.Message);
+              return false;
           }
           catch (System.Exception c)
           {
               f.appendText(c.ToString());
+              return false;
           }
           return true;
       }
