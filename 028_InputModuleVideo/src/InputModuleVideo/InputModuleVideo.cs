@@ -139,7 +139,10 @@ namespace Peldador.TransApplet80.InputModuleVideo
 
 		public VideoInputList getList(String cDir, String aSingleFileType)
 		{
-			setSubDirListNoPrint(cDir);
+			if (!setSubDirListNoPrint(cDir))
+			{
+				return null;
+			}
 
 			VideoInputList temp = new VideoInputList();
 			String singleFileType = aSingleFileType.ToUpper();
