@@ -347,25 +347,27 @@ namespace Peldador.TransApplet80.VideoGUI
         {
             if (results_1N == null) return false;
 
+            bool b1 = false;
             try
             {
+                string[] paths = results_1N.getVideoPath();
+                b1 = checkPath(paths, softwareDir);
                 libraryimageIDList.setList(results_1N.getVideoID());
                 libraryimageNameList.setList(results_1N.getVideoName());
                 libraryimagePathList.setList(results_1N.getVideoPath());
                 libraryImageScoreList.setList(results_1N.getVideoScore());
 
                 //merge name & path:
-                string[] s1 = new string[results_1N.getVideoPath().Length];
+                string[] s1 = new string[paths.Length];
                 for (int i = 0; i < s1.Length; i++)
                 {
-                    s1[i] = results_1N.getVideoPath(i) + results_1N.getVideoName(i);
+                    s1[i] = paths[i] + results_1N.getVideoName(i);
                 }
                 libraryimageAbsoultePathList.setList(s1);
             }
             catch { return false; }
 
             //second check:
-            bool b1 = checkPath(results_1N.getVideoPath(), softwareDir);
             if (!b1) return false;
 
             return true;
