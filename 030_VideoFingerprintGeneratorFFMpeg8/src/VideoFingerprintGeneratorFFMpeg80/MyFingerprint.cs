@@ -217,11 +217,13 @@ namespace Peldador.TransApplet80.VideoFingerprintGeneratorFFMpeg80
             catch (AccessViolationException ex3)
             {
                 f.appendText(ex3.Message);
+                return false;
             }
 
             catch (Exception ex2)
             {
                 f.appendText(ex2.ToString());
+                return false;
             }
             return true;
         }
