@@ -220,7 +220,7 @@ namespace Peldador.TransApplet80.MatchingEngineUS80 {
 
 							
 							ret = ret 
-								&& compareInt(i1, i2, r1); 
+								&& compareInt(i1, i2, UnserpervisedScale); 
 								
 
 							page = 3;
