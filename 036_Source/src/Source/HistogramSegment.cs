@@ -704,7 +704,7 @@ namespace Peldador.TransApplet80.HistogramSegment
                     int w = (c - a);
                     int h = (d - b);
 
-                    int area = (w * h * 100) / (width * height);
+                    int area = (int)(((long)w * h * 100) / ((long)width * height));
 
                     bool t = area >= areaThreshold;
 
