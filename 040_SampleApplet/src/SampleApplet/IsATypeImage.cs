@@ -150,8 +150,8 @@ namespace Peldador.TransApplet80.IsATypeImage
 
 			bPro1 = ipp.getPreProcessingImageColor((Bitmap)bImg.Clone());	
 			
-			ip.setEdgeFilter(5);
-			ip.setThresholdFilter(0);
+			ip.setEdgeFilter(0);
+			ip.setThresholdFilter(5);
 			ip.setCleanUpFilter(2);
 
 			if (canPrint)
