@@ -61,6 +61,15 @@ namespace TransApplet80.Tests
 
             Assert.Contains("2.2 Test version expired!", run("monitorfull", f, temp()));
             Assert.Contains("2.2 Test version expired!", run("monitorsegment", Path.Combine(f, "f0.png"), f, temp()));
+            // an alert folder that can't be made: the monitor does not start, nor fail on its worker thread
+            string file = temp();
+            File.WriteAllText(file, "");
+            object failed = null;
+            UnhandledExceptionEventHandler onFailure = (o, e) => failed = e.ExceptionObject;
+            AppDomain.CurrentDomain.UnhandledException += onFailure;
+            Assert.EndsWith("0 frames\nWarning light: Control\ngetResulet: True\n", run("monitorfull", f, Path.Combine(file, "alert") + "/"));
+            AppDomain.CurrentDomain.UnhandledException -= onFailure;
+            Assert.Null(failed);
         }
 
         [Fact]

@@ -79,6 +79,7 @@ namespace MainFullImageMatching
             catch (Exception e)
             {
                 h80.appendText(e.ToString());
+                canstart = false;
             }
         }
         public MainFullImageMatchingLow(Panel panel1, string alertDir, string samp1edir1, string imageOutputFolder, string dataDir,
@@ -114,7 +115,7 @@ namespace MainFullImageMatching
             catch (Exception e)
             {
                 h80.appendText(e.ToString());
-
+                canstart = false;
             }
         }
         private bool init(int FaultTolerancescale, int Blurring, int Sensitivity, int Threshold)
