@@ -364,7 +364,8 @@ namespace MainRegionImageMatching
 
             System.Threading.Thread.Sleep(25);
             if (File.Exists(s))
-                return (Bitmap)Image.FromFile(s);
+                using (Image img = Image.FromFile(s))
+                    return new Bitmap(img);
 
             f.h80.appendLine("Create Image fails!");
             return null;
@@ -380,7 +381,8 @@ namespace MainRegionImageMatching
 
             System.Threading.Thread.Sleep(25);
             if (File.Exists(s))
-                return (Bitmap)Image.FromFile(s);
+                using (Image img = Image.FromFile(s))
+                    return new Bitmap(img);
 
             f.h80.appendLine("Create Image fails!");
             return null;
@@ -396,7 +398,8 @@ namespace MainRegionImageMatching
 
             System.Threading.Thread.Sleep(50);
             if (File.Exists(s))
-                return (Bitmap)Image.FromFile(s);
+                using (Image img = Image.FromFile(s))
+                    return new Bitmap(img);
 
             f.h80.appendLine("Create Image fails!");
             return null;
