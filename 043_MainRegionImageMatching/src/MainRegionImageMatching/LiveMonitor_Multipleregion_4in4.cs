@@ -417,7 +417,7 @@ namespace MainRegionImageMatching
                 f.script.imageSignature = imageSigature3;
             else if (start == 3)
                 f.script.imageSignature = imageSigature4;
-            for (int index = start; index < cacheLen; index++)
+            for (int index = start; index < cacheLen; index += cacheLen / NumberOfSignatures)
             {
                 bool isMatched = false;
                 try
