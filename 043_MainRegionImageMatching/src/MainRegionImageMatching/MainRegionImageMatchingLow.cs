@@ -211,6 +211,8 @@ namespace MainRegionImageMatching
             try
             {
                 script = new Peldador.TransApplet80.EntryPoint80.EntryPoint80(r);
+                // 叠加度像素点个数
+                script.imagePreProcessingFilter.setStickShift(4);
                 if (lm_mr_4in1 != null)
                     lm_mr_4in1.setPictureBoxBackground(System.Drawing.Color.Transparent, pictureBoxWarningLight);
                 getImage = new GetImage(this);
