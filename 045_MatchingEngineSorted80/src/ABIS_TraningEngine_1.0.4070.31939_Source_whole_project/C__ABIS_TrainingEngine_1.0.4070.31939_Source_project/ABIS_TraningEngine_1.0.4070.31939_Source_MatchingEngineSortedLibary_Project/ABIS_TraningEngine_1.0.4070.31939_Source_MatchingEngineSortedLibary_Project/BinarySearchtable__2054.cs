@@ -39,6 +39,12 @@ namespace Peldador.TransApplet80.MatchingEngineSorted80
 
                 NLibrary = testLib.getNumberOfSigutures();
                 if (NLibrary == 0) return false; //no images in the library;
+                if (NLibrary > sum.Length)
+                {
+                    sum = new long[NLibrary];
+                    start = new long[NLibrary];
+                    length = new long[NLibrary];
+                }
 
                 testLib.getList().Reset();
                 long tmp_sum = testLib.getList().CurrentItem().getSignatureAttributes(0);
