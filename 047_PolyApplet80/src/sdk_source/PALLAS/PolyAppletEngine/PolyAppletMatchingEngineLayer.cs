@@ -487,7 +487,7 @@ namespace Peldador.PolyApplet80
                 int scopeOfSearch = gd.imagetype;
                 if (scopeOfSearch == 0)
                 {
-                    sum += sum_sum;
+                    sum = sum_sum;
                 }
                 else if (scopeOfSearch == 1)
                 {
