@@ -124,6 +124,14 @@ namespace Peldador.TransApplet80.VideoEntryPoint80
 
             filterUn = new VideoUnSupervisedFilter80.VideoUnSupervisedFilter80(this.richText1, pictureBoxSearch11, imgpk1, imgpp1, ip70_1, rd70_1);
 
+            vFinFilterKeyFFMpeg = new VideoFingerprintFilterFFMPeg80.VideoFingerprintFilter80(this.richText1, pictureBoxKey11, imgpk, imgpp, ip70, rd70);
+            vFinFilterFFMPegRef = new VideoFingerprintFilterFFMPeg80.VideoFingerprintFilter80(this.richText1, pictureBoxSearch11, imgpk, imgpp, ip70, rd70);
+
+            filterUn.vFinFilterKeyExternal = vFinFilterKey;
+            filterUn.vFinFilterRefExternal = vFinFilterRef;
+            filterUn.vFinFilterKeyExternalFFMpeg = vFinFilterKeyFFMpeg;
+            filterUn.vFinFilterRefExternalFFMpeg = vFinFilterFFMPegRef;
+
         }
 
 
