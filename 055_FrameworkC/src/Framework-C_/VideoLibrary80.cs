@@ -681,7 +681,7 @@ namespace Peldador.TransApplet80.VideoLibrary80
 
 			bool flag3 = addSignature(sig);
 			
-			if (!flag2)
+			if (!flag3)
 			{
 				return flag3;
 			}
