@@ -99,6 +99,7 @@ namespace Peldador.TransApplet80.VideoUnSupervisedFilter80
                         else
                         {
                                 vLib = lib;
+                                mEngine.setLibrary(vLib);
                                 return true;
                         }
                 }
