@@ -714,6 +714,7 @@ namespace Peldador.PolyApplet80
                 gd.bm_SymEnd = -1;
                 gd.bm_SymxDim = -1;
                 gd.bm_SymyDim = -1;
+                symStatus = false;
         }
 
 
