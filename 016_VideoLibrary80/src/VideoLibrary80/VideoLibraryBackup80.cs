@@ -227,19 +227,18 @@ namespace Peldador.TransApplet80.VideoLibrary80
                 return false;
             }
 
-            Com_recSave(sbFile, sTo);
-            return true;
+            return Com_recSave(sbFile, sTo);
         }
 
         //----------------------------------------
         public bool Com_recLoad1(String sFileName)
         {
-            FileInfo Fs = new FileInfo(sFileName);
-            StreamReader SR = Fs.OpenText();
             string sb;
 
             try
             {
+                FileInfo Fs = new FileInfo(sFileName);
+                StreamReader SR = Fs.OpenText();
                 sb = SR.ReadToEnd();
                 SR.Close();
                 Fs = null;
@@ -284,9 +283,9 @@ namespace Peldador.TransApplet80.VideoLibrary80
         //----------------------------------------
         public bool Com_recSave(String sSave, String sFile)
         {
-            StreamWriter file = new StreamWriter(sFile, false);
             try
             {
+                StreamWriter file = new StreamWriter(sFile, false);
                 file.Write(sSave);
                 file.Close();
             }
