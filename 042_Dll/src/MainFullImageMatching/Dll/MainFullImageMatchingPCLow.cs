@@ -176,6 +176,7 @@ namespace MainFullImageMatchingPC
       catch (Exception e)
       {
         h80.appendText(e.ToString());
+        canstart = false;
       }
     }
 
@@ -237,6 +238,7 @@ namespace MainFullImageMatchingPC
       catch (Exception e)
       {
         h80.appendText(e.ToString());
+        canstart = false;
       }
     }
 
