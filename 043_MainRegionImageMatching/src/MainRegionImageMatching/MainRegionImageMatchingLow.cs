@@ -96,6 +96,7 @@ namespace MainRegionImageMatching
             catch (Exception e)
             {
                 h80.appendText(e.ToString());
+                canstart = false;
             }
         }
         /// <summary>
@@ -142,6 +143,7 @@ namespace MainRegionImageMatching
             catch (Exception e)
             {
                 h80.appendText(e.ToString());
+                canstart = false;
             }
         }
         //修改:5/8/2014
