@@ -87,6 +87,7 @@ namespace MainFullImageMatchingPC
             catch (System.Exception ep)
             {
                 h80.appendText(ep.ToString());
+                canstart = false;
             }
         }
         public MainSegmentImageMatchingPCLow(Panel panel1,
@@ -128,6 +129,7 @@ namespace MainFullImageMatchingPC
             catch (System.Exception ep)
             {
                 h80.appendText(ep.ToString());
+                canstart = false;
             }
         }
 
