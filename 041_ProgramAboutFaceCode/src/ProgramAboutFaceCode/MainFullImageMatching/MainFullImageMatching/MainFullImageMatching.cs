@@ -162,6 +162,7 @@ namespace MainFullImageMatching
             try
             {
                 script = new EntryPoint80(r);
+                script.imagePreProcessingFilter.setStickShift(4);
                 getSignature = new GetSignature(this);
                 getMatch = new GetMatch(this);
                 script.setSignatureType(1);
