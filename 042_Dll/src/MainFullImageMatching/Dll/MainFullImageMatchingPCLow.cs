@@ -306,6 +306,7 @@ namespace MainFullImageMatchingPC
       try
       {
         script = new EntryPoint80(richTextBox1);
+        script.imagePreProcessingFilter.setStickShift(4);
         getSignature = new GetSignature(this);
         getMatch = new GetMatch(this);
 
