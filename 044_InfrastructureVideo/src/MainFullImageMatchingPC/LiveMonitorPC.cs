@@ -350,7 +350,9 @@ namespace MainFullImageMatchingPC
             //
             Thread.Sleep(25);   //wait for the system to write the image to disk
             //
-            if (File.Exists(s)) return (Bitmap)Image.FromFile(s);
+            if (File.Exists(s))
+                using (Image img = Image.FromFile(s))
+                    return new Bitmap(img);
             else
             {
                 f.h80.appendLine("Create Image fails!");
@@ -378,7 +380,9 @@ namespace MainFullImageMatchingPC
             //
             Thread.Sleep(25);   //wait for the system to write the image to disk
             //
-            if (File.Exists(s)) return (Bitmap)Image.FromFile(s);
+            if (File.Exists(s))
+                using (Image img = Image.FromFile(s))
+                    return new Bitmap(img);
             else
             {
                 f.h80.appendLine("Create Image fails!");
@@ -407,7 +411,8 @@ namespace MainFullImageMatchingPC
             Thread.Sleep(25);   //wait for the system to write the image to disk
             //
             if (File.Exists(s))
-                return (Bitmap)Image.FromFile(s);
+                using (Image img = Image.FromFile(s))
+                    return new Bitmap(img);
             f.h80.appendLine("Create Image fails!");
             return null;
         }
