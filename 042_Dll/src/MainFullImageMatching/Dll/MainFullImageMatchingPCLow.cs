@@ -734,7 +734,9 @@ namespace MainFullImageMatchingPC
       System.Threading.Thread.Sleep(25);
       // 2011-08-11
       // Always read the image from the same hard drive file, is it bottle neck?
-      if (File.Exists(s)) return (Bitmap)Image.FromFile(s);
+      if (File.Exists(s))
+        using (Image img = Image.FromFile(s))
+          return new Bitmap(img);
       else
       {
         // Switch Watch
@@ -761,7 +763,9 @@ namespace MainFullImageMatchingPC
       System.Threading.Thread.Sleep(25);
       // 2011-08-11
       // Always read the image from the same hard drive file, is it bottle neck?
-      if (File.Exists(s)) return (Bitmap)Image.FromFile(s);
+      if (File.Exists(s))
+        using (Image img = Image.FromFile(s))
+          return new Bitmap(img);
       else
       {
         // Switch Watch
@@ -791,7 +795,9 @@ namespace MainFullImageMatchingPC
 
       // 2011-08-11
       // Always read the image from the same hard drive file, is it bottle neck?
-      if (File.Exists(s)) return (Bitmap)Image.FromFile(s);
+      if (File.Exists(s))
+        using (Image img = Image.FromFile(s))
+          return new Bitmap(img);
       else
       {
         // Switch Watch
