@@ -176,6 +176,7 @@ namespace MainFullImageMatchingPC
       catch (Exception e)
       {
         h80.appendText(e.ToString());
+        canstart = false;
       }
     }
 
@@ -237,6 +238,7 @@ namespace MainFullImageMatchingPC
       catch (Exception e)
       {
         h80.appendText(e.ToString());
+        canstart = false;
       }
     }
 
@@ -304,6 +306,7 @@ namespace MainFullImageMatchingPC
       try
       {
         script = new EntryPoint80(richTextBox1);
+        script.imagePreProcessingFilter.setStickShift(4);
         getSignature = new GetSignature(this);
         getMatch = new GetMatch(this);
 
@@ -731,7 +734,9 @@ namespace MainFullImageMatchingPC
       System.Threading.Thread.Sleep(25);
       // 2011-08-11
       // Always read the image from the same hard drive file, is it bottle neck?
-      if (File.Exists(s)) return (Bitmap)Image.FromFile(s);
+      if (File.Exists(s))
+        using (Image img = Image.FromFile(s))
+          return new Bitmap(img);
       else
       {
         // Switch Watch
@@ -758,7 +763,9 @@ namespace MainFullImageMatchingPC
       System.Threading.Thread.Sleep(25);
       // 2011-08-11
       // Always read the image from the same hard drive file, is it bottle neck?
-      if (File.Exists(s)) return (Bitmap)Image.FromFile(s);
+      if (File.Exists(s))
+        using (Image img = Image.FromFile(s))
+          return new Bitmap(img);
       else
       {
         // Switch Watch
@@ -788,7 +795,9 @@ namespace MainFullImageMatchingPC
 
       // 2011-08-11
       // Always read the image from the same hard drive file, is it bottle neck?
-      if (File.Exists(s)) return (Bitmap)Image.FromFile(s);
+      if (File.Exists(s))
+        using (Image img = Image.FromFile(s))
+          return new Bitmap(img);
       else
       {
         // Switch Watch
