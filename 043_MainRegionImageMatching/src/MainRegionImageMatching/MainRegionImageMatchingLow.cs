@@ -88,8 +88,6 @@ namespace MainRegionImageMatching
                     Directory.CreateDirectory(dataDir);
                 getPictureBox().BackColor = System.Drawing.Color.Transparent;
                 script = new Peldador.TransApplet80.EntryPoint80.EntryPoint80(r);
-                // 叠加度像素点个数
-                script.imagePreProcessingFilter.setStickShift(4);
                 timer6.Tick += new EventHandler(timer6_Tick);
                 canstart = init();
             }

@@ -164,9 +164,6 @@ namespace MainFullImageMatchingPC
 
         script = new EntryPoint80(r);
 
-        // 2009-11-10
-        script.imagePreProcessingFilter.setStickShift(4);
-
         // 2012-03-20
         timer6.Tick += new EventHandler(timer6_Tick);
 
@@ -306,6 +303,7 @@ namespace MainFullImageMatchingPC
       try
       {
         script = new EntryPoint80(richTextBox1);
+        // 2009-11-10
         script.imagePreProcessingFilter.setStickShift(4);
         getSignature = new GetSignature(this);
         getMatch = new GetMatch(this);

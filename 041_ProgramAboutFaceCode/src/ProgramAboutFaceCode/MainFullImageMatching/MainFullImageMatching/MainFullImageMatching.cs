@@ -72,7 +72,6 @@ namespace MainFullImageMatching
 
                 getPictureBox().BackColor = Color.Transparent;
                 script = new EntryPoint80(r);
-                script.imagePreProcessingFilter.setStickShift(4);
                 timer6.Tick += new EventHandler(timer6_Tick);
                 canstart = init();
             }
