@@ -69,6 +69,13 @@ namespace TransApplet80.Tests
                     }
                 Assert.InRange(diff / (3.0 * b.Width * b.Height), 0, 12);
             }
+
+            // with a picture box, the second 0 image stays shown
+            PictureBox box = new PictureBox();
+            Peldador.TransApplet80.FlvInputA80.VideoInput80 input = new Peldador.TransApplet80.FlvInputA80.VideoInput80(dir);
+            Assert.True(input.setVideoFile(video));
+            Assert.True(input.videoToImages(box));
+            Assert.Equal(90, box.Image.Width);
         }
 
         [Fact]
@@ -97,6 +104,10 @@ namespace TransApplet80.Tests
             Assert.Equal(61, frameIndex(input.getBitmap(2.44f)));
             Assert.Equal(25, frameIndex(first));
             Assert.Null(input.getBitmap(2.48f));
+
+            // a second video on the same input is counted anew
+            Assert.True(input.setVideoFile(makeVideo("testsrc=size=90x50:rate=25:duration=3", "mpeg4")));
+            Assert.Equal(3f, input.getNumberOfSeconds());
         }
 
         [Fact]

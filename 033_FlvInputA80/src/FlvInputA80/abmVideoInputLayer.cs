@@ -136,6 +136,8 @@ namespace Peldador.TransApplet80.FlvInputA80
                 iOldFrame = 0;
                 eof           = false;
                 iVideoStreamFrameID=0;                
+                NumberOfFrames = 0;
+                close();
                 AvDnUtils.RegisterAll();
                 // Open video file
                 formatCtx = new AvDnFormatContext(sVideoName);
@@ -437,7 +439,7 @@ namespace Peldador.TransApplet80.FlvInputA80
                     img = getImageSecond(i);
                     if (i % 10 == 0)
                     {
-                        p.Image = img;
+                        p.Image = new Bitmap(img);
                         p.Refresh();
                     }
                     img.Save(sVideoToImagesDir + sTemp, System.Drawing.Imaging.ImageFormat.Jpeg);
@@ -570,6 +572,7 @@ namespace Peldador.TransApplet80.FlvInputA80
                 {
                     advance();
                 }
+                reSet();
 
                 return NumberOfFrames;              
             }
@@ -635,6 +638,10 @@ namespace Peldador.TransApplet80.FlvInputA80
                 {
                     return false;
                 }
+                if (packet != null)
+                {
+                    packet.Dispose();
+                }
                 packet = null;
 
                 packet       = new AvDnPacket();
@@ -671,6 +678,10 @@ namespace Peldador.TransApplet80.FlvInputA80
                     return false;
                 }
                 
+                if (packet != null)
+                {
+                    packet.Dispose();
+                }
                 packet = null;
                 packet = new AvDnPacket();
                 if (formatCtx.ReadFrame(packet) >= 0)
@@ -907,6 +918,7 @@ namespace Peldador.TransApplet80.FlvInputA80
             {
                 
                 Marshal.FreeHGlobal(buffer);
+                buffer = IntPtr.Zero;
                 codecCtx.Close();
                 formatCtx.CloseInputFile();
             }
