@@ -22,11 +22,11 @@ namespace AvDn
             return new AvDnCodecContext((AVCodecContext*)pFormatCtx->streams[i]->codec);
         }
 
-        public unsafe int Duration
+        public unsafe long Duration
         {
             get
             {
-                return (int)pFormatCtx->duration;
+                return pFormatCtx->duration;
             }
         }
     }

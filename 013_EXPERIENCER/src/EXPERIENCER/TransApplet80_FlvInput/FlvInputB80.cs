@@ -121,7 +121,7 @@ namespace Peldador.TransApplet80.FlvInputB80
             return myLayer.iVideoStreamFrameID;
         }
 
-        public int getDuration()
+        public long getDuration()
         {
             if (!getStatus())
             {
