@@ -51,7 +51,7 @@ class abmBioLayerBioFile
             catch { appendText("Open file fails!\n "); return false; }
             return true;
         }
-        public bool setup(StreamReader input, string sFileName)
+        public bool setup(ref StreamReader input, string sFileName)
         // Open a text file for reading.
         // Return false on any error.
         {
