@@ -198,7 +198,7 @@ namespace Peldador.TransApplet80.MatchingEngineUS80 {
 			
 			a2_y = a2_lib.getList();	
 			
-			long l1 = a2_y.getN(); 
+			long l1 = a2_y == null ? 0 : a2_y.getN(); 
 			if (verbose) appendText("Array1: " + l1 + "\n");
 			
 			b = testBothArray();
